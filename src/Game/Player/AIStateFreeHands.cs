@@ -1,0 +1,40 @@
+using Game.Objects;
+using Data;
+using UnityEngine;
+
+namespace Game.Player
+{
+	/// <summary>
+	/// Free-hands state: puts down the held container on any module except a food place.
+	/// </summary>
+	public class AIStateFreeHands : AIState 
+	{
+		public override void DoStateEnter (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+			Targeting.Target = null;
+			Targeting.TargetPlace = null;
+		}
+
+		public override bool DoStateUpdate (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+			if (Targeting.Player.Container == null) return true;
+
+			Transform usePlace;
+			Module.Types type = ((Targeting.Player.Container.Type == Container.Types.Fryingpan) || (Targeting.Player.Container.Type == Container.Types.Saucepan))
+				? Module.Types.Cooker : Module.Types.None;
+			// Tries looser searches in turn: own free modules, then occupied own ones, then any
+			// owner's. The computed cooker type is not passed to these searches.
+			Targeting.Target = Targeting.GetModule(Module.Types.None, out usePlace, canBeOccupied: false, sameOwnerOnly: true, ignoreOccupied: true, skip: null, container: Container.Types.Undefined, avoidType: Module.Types.FoodPlace)
+				?? Targeting.GetModule(out usePlace, canBeOccupied: false, sameOwnerOnly: true, ignoreOccupied: true, container: Container.Types.Undefined, avoidType:Module.Types.FoodPlace)
+				?? Targeting.GetModule(Module.Types.None, out usePlace, canBeOccupied: false, sameOwnerOnly: true, ignoreOccupied: false, skip: null, container: Container.Types.Undefined, avoidType:Module.Types.FoodPlace)
+				?? Targeting.GetModule(out usePlace, canBeOccupied: false, sameOwnerOnly: false, ignoreOccupied: true, container: Container.Types.Undefined, avoidType:Module.Types.FoodPlace);
+			if (Targeting.Target) Targeting.TargetPlace = usePlace;
+			return false;
+		}
+
+		protected override void DoStateExit ()
+		{
+			Animator.SetTrigger(ParamThink);
+		}
+	}
+}
