@@ -28,7 +28,7 @@ namespace Hangar
             instance.ShowField(true, onEnd);
         }
 
-        public static void Hide(System.Action onEnd)
+        public static void Hide(System.Action onEnd = null)
         {
             Init();
             instance.ShowField(false, onEnd);

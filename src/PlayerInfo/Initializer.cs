@@ -14,6 +14,7 @@ public static class Initializer
 
         Money.Init();
         PlayerStatistics.Init();
+        PlayerStatistics.Add(PlayerStatistics.ParamType.Session);
         LevelProgress.Init();
 
         initialized = true;

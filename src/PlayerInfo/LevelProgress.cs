@@ -55,8 +55,8 @@ namespace PlayerInfo
             }
 
             /// <summary>
-            /// Stars are one more than the index of the highest threshold strictly below the score.
-            /// With thresholds {100, 200, 300}, 250 gives 2, 300 gives 2 and 301 gives 3.
+            /// Stars are one more than the index of the highest threshold the score reaches.
+            /// With thresholds {100, 200, 300}, 250 gives 2, 300 gives 3 and 99 gives 0.
             /// </summary>
             void RefreshStars()
             {
@@ -64,7 +64,7 @@ namespace PlayerInfo
 
                 for(int i = attachment.Scores.Length - 1; i >= 0; --i)
                 {
-                    if(attachment.Scores[i] < Score)
+                    if(attachment.Scores[i] <= Score)
                     {
                         Stars = i + 1;
                         return;

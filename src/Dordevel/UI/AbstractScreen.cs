@@ -63,6 +63,7 @@ namespace Dordevel.UI
                 return;
             }
 
+            ScreenController.OnScreenShown(this);
             if (GetAnimator() != null)
             {
                 GetAnimator().Show();

@@ -18,7 +18,7 @@ namespace Game.Player
 		/// </summary>
 		public static Module GetModuleForTake (PlayerTargetingAI targeting, FoodName food, out Transform usePoint)
 		{
-			return targeting.GetModule(food, out usePoint, null, getFoodFromSameOwner: true, sameOwnerOnly: true, container: Container.Types.None);
+			return targeting.GetModule(food, out usePoint, null);
 		}
 
 		FoodName take;
@@ -58,7 +58,7 @@ namespace Game.Player
 				if (put == null) return;
 				Take = null;
 				Transform usePoint = null;
-				Module module = Targeting.GetModule(Targeting.TargetFood.Recipe, out usePoint, ignoreOccupied: true, sameOwnerOnly: false);
+				Module module = Targeting.GetModule(Targeting.TargetFood.Recipe, out usePoint, sutable: true);
 				// Keeps the current target unless the module changed or interaction was regained,
 				// so a re-assignment doesn't reset an approach in progress.
 				if (Targeting.Target != module || (WasPlayerCanInteract && Targeting.Player.CanInteract))
@@ -97,7 +97,7 @@ namespace Game.Player
 			}
 
 			Transform usePlace;
-			Module module = Targeting.GetModule(Targeting.TargetFood.Recipe, out usePlace, ignoreOccupied: true);
+			Module module = Targeting.GetModule(Targeting.TargetFood.Recipe, out usePlace, sutable: true);
 
 			if (Put != null)
 			{

@@ -99,8 +99,8 @@ namespace Game.Player
 			else if (foodCanBeCollectedToDeliver)
 			{
 				// First choice is a plate module already holding the food, then any plate.
-				Targeting.Target = Targeting.GetModule(Targeting.TargetFood.Name, out usePlace, container: Container.Types.Plate, sameOwnerOnly: false) 
-					?? Targeting.GetModule(out usePlace, container: Container.Types.Plate, sameOwnerOnly: false);
+				Targeting.Target = Targeting.GetModule(Targeting.TargetFood.Name, out usePlace, containerType: Container.Types.Plate) 
+					?? Targeting.GetModule(out usePlace, containerType: Container.Types.Plate);
 				if (Targeting.Target)
 				{
 					Targeting.TargetPlace = usePlace;

@@ -24,10 +24,10 @@ namespace Game.Player
 				? Module.Types.Cooker : Module.Types.None;
 			// Tries looser searches in turn: own free modules, then occupied own ones, then any
 			// owner's. The computed cooker type is not passed to these searches.
-			Targeting.Target = Targeting.GetModule(Module.Types.None, out usePlace, canBeOccupied: false, sameOwnerOnly: true, ignoreOccupied: true, skip: null, container: Container.Types.Undefined, avoidType: Module.Types.FoodPlace)
-				?? Targeting.GetModule(out usePlace, canBeOccupied: false, sameOwnerOnly: true, ignoreOccupied: true, container: Container.Types.Undefined, avoidType:Module.Types.FoodPlace)
-				?? Targeting.GetModule(Module.Types.None, out usePlace, canBeOccupied: false, sameOwnerOnly: true, ignoreOccupied: false, skip: null, container: Container.Types.Undefined, avoidType:Module.Types.FoodPlace)
-				?? Targeting.GetModule(out usePlace, canBeOccupied: false, sameOwnerOnly: false, ignoreOccupied: true, container: Container.Types.Undefined, avoidType:Module.Types.FoodPlace);
+			Targeting.Target = Targeting.GetModule(Module.Types.None, out usePlace, withoutContainer: true, ignoreModuleType: Module.Types.FoodPlace)
+				?? Targeting.GetModule(out usePlace, withoutContainer: true, ignoreModuleType: Module.Types.FoodPlace)
+				?? Targeting.GetModule(Module.Types.None, out usePlace, withoutContainer: true, ignoreModuleType: Module.Types.FoodPlace)
+				?? Targeting.GetModule(out usePlace, withoutContainer: true, ignoreModuleType: Module.Types.FoodPlace);
 			if (Targeting.Target) Targeting.TargetPlace = usePlace;
 			return false;
 		}

@@ -39,7 +39,7 @@ namespace Game.Player
 					case Container.Types.Saucepan:
 						Transform usePlace;
 						// An empty pan or saucepan goes back onto a cooker, even an occupied one.
-						Targeting.Target = Targeting.GetModule(Module.Types.Cooker, out usePlace, canBeOccupied: true);
+						Targeting.Target = Targeting.GetModule(Module.Types.Cooker, out usePlace);
 						if (Targeting.Target) Targeting.TargetPlace = usePlace;
 						else
 						{

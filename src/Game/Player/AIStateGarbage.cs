@@ -43,7 +43,7 @@ namespace Game.Player
 						? Module.Types.Cooker : Module.Types.None;
 					// Pans go back to a cooker the player owns; other containers go to any free
 					// module the player owns.
-					Targeting.Target = Targeting.GetModule(type, out usePlace, canBeOccupied: false, sameOwnerOnly: true);
+					Targeting.Target = Targeting.GetModule(type, out usePlace, withoutContainer: true);
 					if (Targeting.Target)
 					{
 						Targeting.TargetPlace = usePlace;
@@ -58,7 +58,7 @@ namespace Game.Player
 			else
 			{
 				// With empty hands, garbage is searched for on modules of any owner.
-				Targeting.Target = Targeting.GetModule(garbageFood, out usePlace, sameOwnerOnly: false);
+				Targeting.Target = Targeting.GetModule(garbageFood, out usePlace);
 				if (Targeting.Target)
 				{
 					Targeting.TargetPlace = usePlace;

@@ -50,7 +50,7 @@ namespace Game.Player
 				}
 
 				// 2. Check for garbage
-				module = Targeting.GetModule(garbageFood, out usePoint, sameOwnerOnly: false);
+				module = Targeting.GetModule(garbageFood, out usePoint);
 				if (module && Targeting.GetModule(Module.Types.Trash, out usePoint))
 				{
 					Targeting.TargetFood = null;
@@ -95,7 +95,7 @@ namespace Game.Player
 				{
 					FoodInfo find = FoodList.GetFood(completed[i]);
 					if (find == null) continue;
-					module = Targeting.GetModule(find.Recipe, out usePoint, ignoreOccupied: true);
+					module = Targeting.GetModule(find.Recipe, out usePoint, sutable: true);
 					if (module == null) continue;
 					Targeting.TargetFood = find;
 					break;
@@ -109,7 +109,7 @@ namespace Game.Player
 						if (find == null) continue;
 						// Completed foods whose recipe module is busy: free up an owned one
 						// instead.
-						module = Targeting.GetModule(find.Recipe, out usePoint, ignoreOccupied: true, sameOwnerOnly: true);
+						module = Targeting.GetModule(find.Recipe, out usePoint, sutable: true);
 						if (module == null) continue;
 						Log("Need cleanup {0}", module);
 						Targeting.Target = module;

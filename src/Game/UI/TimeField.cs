@@ -81,6 +81,7 @@ namespace Game.UI
             // For example, 95.4 seconds left shows as 01:35; the fraction is cut off, not rounded.
             minutes.text = ((int)(time/60)).ToString("00");
             seconds.text = ((int)(time%60)).ToString("00");
+            RefreshProgress();
             
             // The null check makes the warning colour loop start only once per Init, even though
             // this runs every frame.

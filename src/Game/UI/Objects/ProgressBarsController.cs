@@ -3,7 +3,6 @@ using Game.Objects;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Core;
 
 namespace Game.UI.Objects
 {

@@ -1,0 +1,19 @@
+// Stand-in for UnityEngine.Canvas and UnityEngine.UI.CanvasScaler: markers of a UI root; nothing is drawn,
+// the canvas keeps its RectTransform's scale as set.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+	[RequireComponent(typeof(RectTransform))]
+	public sealed class Canvas : Behaviour
+	{
+	}
+}
+
+namespace UnityEngine.UI
+{
+	[RequireComponent(typeof(Canvas))]
+	public class CanvasScaler : UIBehaviour
+	{
+	}
+}
