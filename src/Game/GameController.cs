@@ -163,8 +163,9 @@ namespace Game
             {
                 TimeLeft = 0;
                 gameOverShown = true;
-                gameOver.Show(stats, LevelInfo);
+                // Saved first, so the statistics GameOver reports hold this level's stars.
                 LevelProgress.SetProgress(LoadParams.LevelID, Score);
+                gameOver.Show(stats, LevelInfo);
                 return;
             }
 
