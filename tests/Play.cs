@@ -22,8 +22,11 @@ namespace Tests
 			return path;
 		}
 
-		/// <summary>Starts the game with these commands (one a line) and returns all it printed.</summary>
-		public static string Run(string commands, string prefs = null)
+		/// <summary>
+		/// Starts the game with these commands (one a line) and returns all it printed; env holds
+		/// "NAME=VALUE" pairs set for this launch only (e.g. "POLICY_REGION=DE").
+		/// </summary>
+		public static string Run(string commands, string prefs = null, params string[] env)
 		{
 			var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Start.dll") + "\"")
 			{
@@ -33,6 +36,8 @@ namespace Tests
 				WorkingDirectory = AppContext.BaseDirectory,
 			};
 			info.Environment["UNITY_PLAYERPREFS"] = prefs ?? Prefs();
+			foreach (string pair in env)
+				info.Environment[pair.Substring(0, pair.IndexOf('='))] = pair.Substring(pair.IndexOf('=') + 1);
 			using (Process process = Process.Start(info))
 			{
 				var error = process.StandardError.ReadToEndAsync();

@@ -72,9 +72,7 @@ namespace Game.Objects {
 						// comes at 5s and coal at 10s.
 						if (container.FireTimer >= 10f) {
 							container.Clear();
-							// Coal is added straight to the list, which bypasses Put's recipe
-							// check.
-							container.Foods.Add(Food.Create(Data.FoodList.Coal));
+							container.Put(Food.Create(Data.FoodList.Coal));
 							SoundManager.Play("burn");
 							if (SoundManager.Vibration)
 								Handheld.Vibrate();

@@ -45,7 +45,7 @@ namespace Hangar.Map
             {
                 if (levelButtons == null || levelButtons.Length == 0)
                 {
-                    levelButtons = GetComponentsInChildren<LevelButton>();
+                    levelButtons = GetComponentsInChildren<LevelButton>(true);
                 }
 
                 for (int i = 0; i < levelButtons.Length; i++)

@@ -1,0 +1,89 @@
+using System.Linq;
+using Game;
+using Game.Objects;
+using Game.Player;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The bot cook of duo mode (issue 10), run inside the test process with a fixed seed, so the
+	/// orders and the bot's choices repeat. Nobody taps: the first cook stands.
+	/// </summary>
+	[Collection("engine")]
+	public class BotTests
+	{
+		// A saved name: no random one is drawn, so the seed alone decides the run.
+		const string Prefs = "{\"PlayerName\": \"Cook\"}";
+
+		/// <summary>
+		/// Level2 in duo mode, as the Hangar's duo toggle and level button leave it; the level is
+		/// loaded at once because the Hangar's lock state is read once per process. Seed 1
+		/// makes a salad with tomato the first order, the one dish the bot can finish alone.
+		/// </summary>
+		static GameController StartDuo()
+		{
+			LoadParams.Mode = LoadParams.ControlMode.DuoWithBot;
+			LoadParams.LevelID = 2;
+			UnityEngine.Random.InitState(1);
+			InProcess.Load("Level2", Prefs);
+			return Object.FindObjectOfType<GameController>();
+		}
+
+		static void Restore()
+		{
+			LoadParams.Mode = LoadParams.ControlMode.Single;
+			LoadParams.LevelID = 0;
+		}
+
+		[Fact]
+		public void BotAloneDeliversAnOrder()
+		{
+			try
+			{
+				GameController game = StartDuo();
+				PlayerObject[] cooks = Object.FindObjectsOfType<PlayerObject>();
+				Assert.Equal(2, cooks.Length);
+				Assert.Null(cooks[0].GetComponent<PlayerTargetingAI>());
+				Assert.NotNull(cooks[1].GetComponent<PlayerTargetingAI>());
+				Vector3 player = cooks[0].Character.position;
+				int delivered = 0;
+				game.OnOrderSuccess.AddListener(order => delivered++);
+
+				InProcess.Do("wait 40");
+
+				Assert.True(delivered > 0, "the bot delivered nothing");
+				Assert.True(game.Score > 0);
+				// the player's own cook never moved nor held anything: the bot did it all
+				Assert.Equal(player, cooks[0].Character.position);
+				Assert.Null(cooks[0].Container);
+			}
+			finally
+			{
+				Restore();
+			}
+		}
+
+		[Fact]
+		public void BotClearsABurntPan()
+		{
+			try
+			{
+				StartDuo();
+				Container pan = Object.FindObjectsOfType<Module>().First(m => m.name == "Cooker1").Container;
+				pan.Foods.Add(Food.Create(Data.FoodList.Coal));
+
+				InProcess.Do("wait 30");
+
+				Assert.Equal(0, pan.FoodCount);
+				Module cooker = Object.FindObjectsOfType<Module>().FirstOrDefault(m => m.Container == pan);
+				Assert.True(cooker != null && cooker.Type == Module.Types.Cooker, "the pan is not back on a cooker");
+			}
+			finally
+			{
+				Restore();
+			}
+		}
+	}
+}
