@@ -36,6 +36,9 @@ namespace Tests
 			string output = Play.Run(Open(1) + "show OrdersPanel(Clone); wait 15; show OrdersPanel(Clone); wait 71; show OrdersPanel(Clone); wait 3; show OrdersPanel(Clone); show ScoreField(Clone)", Skipped(1));
 			string[] orders = All(output, "show OrdersPanel(Clone)");
 			Assert.Equal(1, Count(orders[0], "Icon [Food/Icons/Суп луковый]"));
+			// The card's one ingredient field is cloned for the soup's three onions.
+			Assert.Equal(3, Count(orders[0], "Icon [Food/SmallIcons/Лук порезанный]"));
+			Assert.Contains("Action [Food/Actions/Boil]", orders[0]);
 			Assert.Contains("Progress fill 0.97", orders[0]);
 			Assert.Contains("Order(Clone)", orders[1]); // a second order 15 s later
 			Assert.Contains("Progress fill 0.80", orders[1]); // the first counts down
@@ -103,8 +106,9 @@ namespace Tests
 		public void TimeRunsOutIntoGameOver_StarsCountsStatistics_SavedAndShownOnTheMap()
 		{
 			// A first run (nothing saved but the tutorial): game over must not throw either.
+			string prefs = Skipped(1);
 			string output = Play.Run(Open(1) + "show TimeField(Clone); " + Soup("Cooker1") + Soup("Cooker2") + Soup("Cooker1")
-				+ "show TimeField(Clone); wait 25; show GameOver; click GameOver; show GameOver; click GameOver/HangarButton; wait 3; show Map", Skipped(1));
+				+ "show TimeField(Clone); wait 25; show GameOver; click GameOver; show GameOver; click GameOver/HangarButton; wait 3; show Map", prefs);
 			string[] time = All(output, "show TimeField(Clone)");
 			Assert.Contains("Progress fill 0.98", time[0]); // the time bar fills down
 			Assert.Contains("Progress fill 0.1", time[1]);
@@ -120,6 +124,8 @@ namespace Tests
 			string map = Play.After(output, "show Map");
 			Assert.Matches("LevelButton1 .*\n.*\n.*\n +Star0 \\[UI/Sprites/StarFull\\]\n +Star1 \\[UI/Sprites/StarFull\\]\n +Star2 \\[UI/Sprites/StarEmpty\\]", map);
 			Assert.Contains("StarsTotal \"2\"", map);
+			// The progress survives a new start.
+			Assert.Contains("StarsTotal \"2\"", Play.Run("click MapButton; wait 1; show Map", prefs));
 		}
 
 		[Fact]
