@@ -1,7 +1,6 @@
 // Stand-in for DOTween (DG.Tweening), a Unity asset: the static entry points (DOTween, DOVirtual), the
-// settings extensions (OnComplete, SetLoops, SetUpdate, SetEase, SetDelay) and the shortcut extensions the
+// settings extensions (OnComplete, SetLoops, SetUpdate) and the shortcut extensions the
 // game calls (DOScale on Transform; DOFade, DOColor on UI graphics; DOAnchorPos, DOAnchorPosX).
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -52,13 +51,6 @@ namespace DG.Tweening
 		/// <summary>
 		/// loops -1: forever.
 		/// </summary>
-		public static T SetLoops<T>(this T t, int loops) where T : Tween
-		{
-			if (t != null)
-				t.loops = loops < 0 ? -1 : loops;
-			return t;
-		}
-
 		public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
 		{
 			if (t != null)
@@ -76,23 +68,6 @@ namespace DG.Tweening
 		{
 			if (t != null)
 				t.isIndependentUpdate = isIndependentUpdate;
-			return t;
-		}
-
-		/// <summary>
-		/// Kept only: every tween here moves linearly.
-		/// </summary>
-		public static T SetEase<T>(this T t, Ease ease) where T : Tween
-		{
-			if (t != null)
-				t.ease = ease;
-			return t;
-		}
-
-		public static T SetDelay<T>(this T t, float delay) where T : Tween
-		{
-			if (t != null && t.sequenceParent == null)
-				t.delay = Math.Max(delay, 0f);
 			return t;
 		}
 	}
@@ -127,20 +102,20 @@ namespace DG.Tweening
 			return new TweenerCore<Color>(target, () => target.color, c => target.color = c, endValue, duration, Lerp.C);
 		}
 
-		public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+		public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
 		{
 			return new TweenerCore<Vector2>(target, () => target.anchoredPosition, v =>
 			{
-				target.anchoredPosition = snapping ? new Vector2((float)Math.Round(v.x), (float)Math.Round(v.y)) : v;
+				target.anchoredPosition = v;
 			}, endValue, duration, Lerp.V2);
 		}
 
-		public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
+		public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
 		{
 			return new TweenerCore<float>(target, () => target.anchoredPosition.x, x =>
 			{
 				Vector2 p = target.anchoredPosition;
-				p.x = snapping ? (float)Math.Round(x) : x;
+				p.x = x;
 				target.anchoredPosition = p;
 			}, endValue, duration, Lerp.F);
 		}

@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening), a Unity asset: Tween, Tweener, Sequence and the settings the game
-// uses. Tweens really move their values each frame (linear interpolation; the ease is kept but not used),
+// uses. Tweens really move their values each frame (linear interpolation),
 // on scaled time unless SetUpdate(true). They are updated once a frame after the coroutines (and after
 // the Animators); a tween whose target object was destroyed is killed silently; Engine.Reset kills all.
 using System;
@@ -15,20 +15,7 @@ namespace DG.Tweening
 	public enum LoopType
 	{
 		Restart = 0,
-		Yoyo = 1,
-		Incremental = 2
-	}
-
-	public enum Ease
-	{
-		Unset = 0,
-		Linear = 1,
-		InSine, OutSine, InOutSine,
-		InQuad, OutQuad, InOutQuad,
-		InCubic, OutCubic, InOutCubic,
-		InBack, OutBack, InOutBack,
-		InBounce, OutBounce, InOutBounce,
-		InElastic, OutElastic, InOutElastic
+		Yoyo = 1
 	}
 
 	public abstract class Tween
@@ -38,11 +25,9 @@ namespace DG.Tweening
 		/// </summary>
 		public TweenCallback onComplete;
 
-		internal float delay;
 		internal int loops = 1;
 		internal LoopType loopType = LoopType.Restart;
 		internal bool isIndependentUpdate;
-		internal Ease ease = Ease.Unset;
 
 		internal Sequence sequenceParent;
 		internal bool active = true;
@@ -81,13 +66,13 @@ namespace DG.Tweening
 		}
 
 		/// <summary>
-		/// Length of one loop (without delay).
+		/// Length of one loop.
 		/// </summary>
 		internal abstract float LoopDuration { get; }
 
 		internal float FullDuration
 		{
-			get { return loops < 0 ? float.PositiveInfinity : delay + LoopDuration * Math.Max(loops, 1); }
+			get { return loops < 0 ? float.PositiveInfinity : LoopDuration * Math.Max(loops, 1); }
 		}
 
 		internal bool IsComplete
@@ -108,17 +93,11 @@ namespace DG.Tweening
 		internal abstract bool TargetDestroyed();
 
 		/// <summary>
-		/// Moves to time t since the tween started (delay included), across loops.
+		/// Moves to time t since the tween started, across loops.
 		/// </summary>
 		internal void Goto(float t)
 		{
-			float local = t - delay;
-			if (local < 0f)
-			{
-				if (!startupDone)
-					return;
-				local = 0f;
-			}
+			float local = t;
 			if (!startupDone)
 			{
 				startupDone = true;

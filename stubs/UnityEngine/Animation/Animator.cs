@@ -38,11 +38,7 @@ namespace UnityEngine
 
 		// The state asked for by the latest SetTrigger or Play, taken at the next update.
 		private bool hasPending;
-		private string pendingName;
 		private int pendingHash;
-
-		private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		private void Awake()
 		{
@@ -77,14 +73,12 @@ namespace UnityEngine
 		public void SetTrigger(string name)
 		{
 			hasPending = true;
-			pendingName = name;
 			pendingHash = StringToHash(name);
 		}
 
 		public void SetTrigger(int id)
 		{
 			hasPending = true;
-			pendingName = null;
 			pendingHash = id;
 		}
 
@@ -102,26 +96,15 @@ namespace UnityEngine
 			SetTrigger(stateName);
 		}
 
+		/// <summary>
+		/// Parameters (SetBool, SetFloat) are not kept: there are no transitions or clips they could drive.
+		/// </summary>
 		public void SetBool(string name, bool value)
 		{
-			bools[name] = value;
-		}
-
-		public bool GetBool(string name)
-		{
-			bool value;
-			return bools.TryGetValue(name, out value) && value;
 		}
 
 		public void SetFloat(string name, float value)
 		{
-			floats[name] = value;
-		}
-
-		public float GetFloat(string name)
-		{
-			float value;
-			return floats.TryGetValue(name, out value) ? value : 0f;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -11,8 +11,7 @@ namespace UnityEngine
 	public enum AnimatorUpdateMode
 	{
 		Normal = 0,
-		AnimatePhysics = 1,
-		UnscaledTime = 2
+		AnimatePhysics = 1
 	}
 
 	/// <summary>
@@ -60,16 +59,6 @@ namespace UnityEngine
 		internal AnimatorStateInfo(string name)
 		{
 			this.name = name;
-		}
-
-		public int shortNameHash
-		{
-			get { return Animator.StringToHash(name ?? ""); }
-		}
-
-		public int fullPathHash
-		{
-			get { return Animator.StringToHash("Base Layer." + (name ?? "")); }
 		}
 
 		public bool IsName(string name)

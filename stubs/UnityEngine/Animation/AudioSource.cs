@@ -9,8 +9,6 @@ namespace UnityEngine
 		public bool loop;
 		public float volume = 1f;
 
-		public bool mute { get; set; }
-
 		private bool playing;
 		private int playFrame;
 
@@ -35,14 +33,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			playing = false;
-		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
 		}
 	}
 }

@@ -5,7 +5,6 @@ namespace UnityEngine.AI
 	public enum NavMeshPathStatus
 	{
 		PathComplete = 0,
-		PathPartial = 1,
 		PathInvalid = 2
 	}
 
@@ -14,12 +13,6 @@ namespace UnityEngine.AI
 		public Vector3[] corners { get; internal set; } = new Vector3[0];
 
 		public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-
-		public void ClearCorners()
-		{
-			corners = new Vector3[0];
-			status = NavMeshPathStatus.PathInvalid;
-		}
 	}
 
 	public static class NavMesh

@@ -19,10 +19,9 @@ namespace UnityEngine
 			public GameObject Root;   // prefab root for {"ref"}; null in assets
 		}
 
-		static readonly HashSet<string> s_NodeKeys = new HashSet<string> { "name", "active", "position", "rotation", "scale", "anchoredPosition", "sizeDelta", "rect", "components", "children" };
+		static readonly HashSet<string> s_NodeKeys = new HashSet<string> { "name", "active", "position", "sizeDelta", "components", "children" };
 		static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 		static readonly Dictionary<Type, Dictionary<string, FieldInfo>> s_FieldMaps = new Dictionary<Type, Dictionary<string, FieldInfo>>();
-		static bool s_ReferencesLoaded;
 
 		/// <summary>Reads a .json file: with a top-level "type" an asset object, otherwise a prefab (template root).
 		/// The result is put in the cache before its fields are read, so assets may refer to each other.</summary>
@@ -44,7 +43,6 @@ namespace UnityEngine
 					asset.m_Name = name;
 					cache[path] = asset;
 					SetFields(asset, root, ctx, "type");
-					SendAssetMessages(asset);
 					return asset;
 				}
 				var pending = new List<(Component, JsonElement)>();
@@ -67,18 +65,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>ScriptableObjects get Awake and OnEnable when loaded or created, as in Unity.</summary>
-		internal static void SendAssetMessages(Object asset)
-		{
-			if (!(asset is ScriptableObject)) return;
-			foreach (string message in new[] { "Awake", "OnEnable" })
-			{
-				MethodInfo m = Engine.FindMethod(asset.GetType(), message, 0);
-				if (m == null) continue;
-				try { m.Invoke(asset, null); } catch (TargetInvocationException e) { throw e.InnerException ?? e; }
-			}
-		}
-
 		// ---- prefabs ----
 		static GameObject BuildNode(JsonElement node, Transform parent, string defaultName, Ctx ctx, List<(Component, JsonElement)> pending)
 		{
@@ -95,15 +81,12 @@ namespace UnityEngine
 					if (!typeof(Component).IsAssignableFrom(t)) throw new FormatException($"{t.FullName} (on '{name}') is not a Component");
 					types.Add((t, c));
 				}
-			bool rect = parent is RectTransform || Has(node, "rect", true) || node.TryGetProperty("anchoredPosition", out _) || node.TryGetProperty("sizeDelta", out _)
+			bool rect = parent is RectTransform || node.TryGetProperty("sizeDelta", out _)
 				|| types.Any(tc => typeof(RectTransform).IsAssignableFrom(tc.Item1) || NeedsRect(tc.Item1));
 			var go = new GameObject(name, false, rect);
 			if (node.TryGetProperty("active", out JsonElement a)) go.m_ActiveSelf = a.GetBoolean();
 			Transform tr = go.m_Transform;
 			if (node.TryGetProperty("position", out JsonElement pos)) tr.m_LocalPosition = (Vector3)Convert(pos, typeof(Vector3), ctx, name + ".position");
-			if (node.TryGetProperty("rotation", out JsonElement rot)) tr.m_LocalEuler = (Vector3)Convert(rot, typeof(Vector3), ctx, name + ".rotation");
-			if (node.TryGetProperty("scale", out JsonElement sc)) tr.m_LocalScale = (Vector3)Convert(sc, typeof(Vector3), ctx, name + ".scale");
-			if (node.TryGetProperty("anchoredPosition", out JsonElement ap)) ((RectTransform)tr).anchoredPosition = (Vector2)Convert(ap, typeof(Vector2), ctx, name + ".anchoredPosition");
 			if (node.TryGetProperty("sizeDelta", out JsonElement sd)) ((RectTransform)tr).sizeDelta = (Vector2)Convert(sd, typeof(Vector2), ctx, name + ".sizeDelta");
 			if (parent != null) { tr.m_Parent = parent; parent.m_Children.Add(tr); }
 
@@ -124,12 +107,10 @@ namespace UnityEngine
 			return go;
 		}
 
-		static bool Has(JsonElement node, string key, bool value) => node.TryGetProperty(key, out JsonElement v) && v.ValueKind == (value ? JsonValueKind.True : JsonValueKind.False);
-
 		static bool NeedsRect(Type t)
 		{
 			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-				if (r.m_Type0 == typeof(RectTransform) || r.m_Type1 == typeof(RectTransform) || r.m_Type2 == typeof(RectTransform)) return true;
+				if (r.m_Type0 == typeof(RectTransform)) return true;
 			return false;
 		}
 
@@ -183,7 +164,6 @@ namespace UnityEngine
 				return v.ValueKind switch
 				{
 					JsonValueKind.String => v.GetString(),
-					JsonValueKind.Number => v.GetRawText(),
 					JsonValueKind.True => "true",
 					JsonValueKind.False => "false",
 					_ => throw Bad("a scalar"),
@@ -192,35 +172,29 @@ namespace UnityEngine
 				return v.ValueKind == JsonValueKind.True ? true : v.ValueKind == JsonValueKind.False ? (object)false : throw Bad("true/false");
 			if (t.IsEnum)
 			{
-				if (v.ValueKind == JsonValueKind.Number) return Enum.ToObject(t, v.GetInt64());
 				if (v.ValueKind == JsonValueKind.String)
 				{
-					if (Enum.TryParse(t, v.GetString(), false, out object e) && (Enum.IsDefined(t, e) || v.GetString().Contains(','))) return e;
+					if (Enum.TryParse(t, v.GetString(), false, out object e) && Enum.IsDefined(t, e)) return e;
 					throw Bad("one of " + string.Join("/", Enum.GetNames(t)));
 				}
-				throw Bad("an enum name or number");
+				throw Bad("an enum name");
 			}
-			if (t.IsPrimitive || t == typeof(decimal))
+			if (t.IsPrimitive)
 			{
 				if (v.ValueKind != JsonValueKind.Number) throw Bad("a number");
 				if (t == typeof(float)) return v.GetSingle();
-				if (t == typeof(double)) return v.GetDouble();
-				if (t == typeof(decimal)) return v.GetDecimal();
 				if (!v.TryGetInt64(out long l)) throw Bad("an integer");
 				return System.Convert.ChangeType(l, t, CultureInfo.InvariantCulture);
 			}
-			if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Color) || t == typeof(Rect))
+			if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color))
 			{
 				if (v.ValueKind != JsonValueKind.Array) throw Bad("an array of numbers");
 				float[] f = v.EnumerateArray().Select(e => e.GetSingle()).ToArray();
-				float At(int i, float d = 0) => i < f.Length ? f[i] : d;
-				int min = t == typeof(Vector2) ? 2 : t == typeof(Rect) ? 4 : 3, max = t == typeof(Vector2) ? 2 : t == typeof(Vector3) ? 3 : 4;
-				if (f.Length < min || f.Length > max) throw Bad($"{min}..{max} numbers");
+				int n = t == typeof(Vector2) ? 2 : 3;
+				if (f.Length != n) throw Bad($"{n} numbers");
 				if (t == typeof(Vector2)) return new Vector2(f[0], f[1]);
 				if (t == typeof(Vector3)) return new Vector3(f[0], f[1], f[2]);
-				if (t == typeof(Vector4)) return new Vector4(f[0], f[1], f[2], At(3));
-				if (t == typeof(Color)) return new Color(f[0], f[1], f[2], At(3, 1));
-				return new Rect(f[0], f[1], f[2], f[3]);
+				return new Color(f[0], f[1], f[2], 1);
 			}
 			if (t.IsArray)
 			{
@@ -240,7 +214,7 @@ namespace UnityEngine
 				foreach (JsonElement e in v.EnumerateArray()) list.Add(Convert(e, et, ctx, $"{where}[{i++}]"));
 				return list;
 			}
-			if (typeof(Object).IsAssignableFrom(t) || t.IsInterface)
+			if (typeof(Object).IsAssignableFrom(t))
 			{
 				if (v.ValueKind != JsonValueKind.Object) throw Bad("{\"ref\": path} or {\"asset\": path}");
 				if (v.TryGetProperty("ref", out JsonElement r)) return ResolveRef(r.GetString(), t, ctx, where);
@@ -257,7 +231,6 @@ namespace UnityEngine
 					Object inline = Cloner.CreateInstance<Object>(it);
 					inline.m_Name = it.Name;
 					SetFields(inline, v, ctx, "type");
-					SendAssetMessages(inline);
 					return inline;
 				}
 				throw Bad("{\"ref\": path} or {\"asset\": path}");
@@ -282,7 +255,7 @@ namespace UnityEngine
 					Transform next = tr.m_Children.FirstOrDefault(c => c.gameObject.m_Name == part);
 					tr = next ?? throw new FormatException($"{where}: ref '{path}': no child '{part}' under '{tr.gameObject.m_Name}'");
 				}
-			if (t == typeof(GameObject) || t == typeof(Object)) return tr.gameObject;
+			if (t == typeof(GameObject)) return tr.gameObject;
 			if (t.IsInstanceOfType(tr)) return tr;
 			Component c = tr.gameObject.GetComponent(t);
 			return c ?? throw new FormatException($"{where}: ref '{path}': '{tr.gameObject.m_Name}' has no {t.Name}");
@@ -295,50 +268,23 @@ namespace UnityEngine
 		}
 
 		// ---- types ----
-		/// <summary>A type by full name ("Ns.Outer.Inner" or "Ns.Outer+Inner") in the loaded assemblies (and those they reference).</summary>
+		/// <summary>A type by full name in the loaded assemblies.</summary>
 		internal static Type FindType(string name)
 		{
 			if (string.IsNullOrEmpty(name)) throw new FormatException("empty \"type\"");
 			if (s_Types.TryGetValue(name, out Type t)) return t;
 			t = Search(name);
-			if (t == null && !s_ReferencesLoaded)
-			{
-				s_ReferencesLoaded = true;
-				LoadReferences();
-				t = Search(name);
-			}
 			return s_Types[name] = t ?? throw new FormatException($"unknown type '{name}' (use the full name, e.g. Game.Objects.Container)");
 		}
 
 		static Type Search(string name)
 		{
-			foreach (string candidate in Candidates(name))
-				foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
-				{
-					Type t = asm.GetType(candidate, false);
-					if (t != null) return t;
-				}
+			foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = asm.GetType(name, false);
+				if (t != null) return t;
+			}
 			return null;
-		}
-
-		static IEnumerable<string> Candidates(string name)
-		{
-			yield return name;
-			char[] s = name.ToCharArray();
-			for (int i = s.Length - 1; i >= 0; i--)
-				if (s[i] == '.') { s[i] = '+'; yield return new string(s); }
-		}
-
-		static void LoadReferences()
-		{
-			var seen = new HashSet<string>();
-			var queue = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
-			while (queue.Count > 0)
-				foreach (AssemblyName an in queue.Dequeue().GetReferencedAssemblies())
-					if (seen.Add(an.FullName))
-						try { queue.Enqueue(Assembly.Load(an)); } catch { }
-			foreach (string dll in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
-				try { if (seen.Add(AssemblyName.GetAssemblyName(dll).FullName)) Assembly.LoadFrom(dll); } catch { }
 		}
 	}
 

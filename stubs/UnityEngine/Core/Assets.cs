@@ -1,21 +1,9 @@
 // Stands in for Unity's asset types: ScriptableObject, Sprite, Texture/Texture2D, Material, TextAsset,
-// AudioClip, and the renderers (Renderer, MeshRenderer, SpriteRenderer). Art is a named placeholder.
-using System;
+// AudioClip, and the renderers (MeshRenderer, SpriteRenderer). Art is a named placeholder.
 
 namespace UnityEngine
 {
-	public class ScriptableObject : Object
-	{
-		/// <summary>A new instance; Awake and OnEnable run at once, as in Unity.</summary>
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-		public static ScriptableObject CreateInstance(Type type)
-		{
-			var so = Cloner.CreateInstance<ScriptableObject>(type);
-			so.m_Name = "";
-			AssetLoader.SendAssetMessages(so);
-			return so;
-		}
-	}
+	public class ScriptableObject : Object { }
 
 	public class Sprite : Object { }
 
@@ -31,20 +19,17 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; } = "";
-		public TextAsset() { }
 		public TextAsset(string text) { this.text = text; }
 	}
 
 	public class AudioClip : Object { }
 
-	public class Renderer : Component { }
-
-	public class MeshRenderer : Renderer
+	public class MeshRenderer : Component
 	{
 		public Material sharedMaterial;
 	}
 
-	public class SpriteRenderer : Renderer
+	public class SpriteRenderer : Component
 	{
 		public Sprite sprite;
 	}

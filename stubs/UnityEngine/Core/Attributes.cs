@@ -19,14 +19,12 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public readonly Type m_Type0, m_Type1, m_Type2;
+		public readonly Type m_Type0;
 		public RequireComponent(Type type) { m_Type0 = type; }
-		public RequireComponent(Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
-		public RequireComponent(Type type, Type type2, Type type3) { m_Type0 = type; m_Type1 = type2; m_Type2 = type3; }
 	}
 
 	/// <summary>Stand-in only (not Unity): the asset/serialization key of a field whose C# name
-	/// differs, e.g. Behaviour's m_Enabled is read from JSON "enabled".</summary>
+	/// differs, e.g. Image's m_FillAmount is read from JSON "fillAmount".</summary>
 	[AttributeUsage(AttributeTargets.Field)]
 	internal sealed class SerializedNameAttribute : Attribute
 	{

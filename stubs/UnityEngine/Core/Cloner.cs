@@ -1,5 +1,5 @@
 // Stands in for Unity's serialization as Instantiate uses it: which fields are serialized, and the
-// copy of a GameObject tree (or an asset) through its serialized fields with references remapped.
+// copy of a GameObject tree through its serialized fields with references remapped.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,14 +17,12 @@ namespace UnityEngine
 		/// <summary>A new instance as the constructor leaves it; types without a parameterless constructor come uninitialized.</summary>
 		internal static T CreateInstance<T>(Type type)
 		{
-			if (type.IsValueType) return (T)Activator.CreateInstance(type);
 			ConstructorInfo ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
 			return (T)(ctor != null ? ctor.Invoke(null) : RuntimeHelpers.GetUninitializedObject(type));
 		}
 
 		// ---- what is serialized ----
-		/// <summary>Public or [SerializeField], not static/readonly/const/[NonSerialized], of a serializable type.
-		/// Interface-typed fields count too (they hold component references from assets).</summary>
+		/// <summary>Public or [SerializeField], not static/readonly/const/[NonSerialized], of a serializable type.</summary>
 		internal static bool IsSerialized(FieldInfo f) =>
 			!f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)
 			&& (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
@@ -32,8 +30,8 @@ namespace UnityEngine
 
 		internal static bool IsSerializableType(Type t, bool allowCollections)
 		{
-			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal)) return true;
-			if (typeof(Object).IsAssignableFrom(t) || t.IsInterface) return true;
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
+			if (typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return allowCollections && t.GetArrayRank() == 1 && IsSerializableType(t.GetElementType(), false);
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return allowCollections && IsSerializableType(t.GetGenericArguments()[0], false);
 			return !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
@@ -52,18 +50,11 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate ----
-		internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, bool atRoot)
+		internal static Object Instantiate(Object original, Transform parent, bool atRoot)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
+			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-			if (src == null)
-			{
-				Object copy = CreateInstance<Object>(original.GetType());
-				CopyFields(original, copy, map);
-				copy.m_Name = original.m_Name + "(Clone)";
-				return copy;
-			}
 			GameObject root = CloneTree(src, map);
 			foreach (KeyValuePair<Object, Object> kv in new List<KeyValuePair<Object, Object>>(map))
 				if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map);
@@ -73,7 +64,6 @@ namespace UnityEngine
 			{
 				rt.m_Parent = parent;
 				parent.m_Children.Add(rt);
-				if (worldPositionStays) { rt.position = st.position; rt.eulerAngles = st.eulerAngles; }
 			}
 			else if (atRoot) { rt.m_LocalPosition = st.position; rt.m_LocalEuler = st.eulerAngles; }
 			if (parent == null || parent.gameObject.m_Live)
@@ -163,7 +153,7 @@ namespace UnityEngine
 		/// <summary>Copied as is: primitives, strings, enums and structs made only of those (Vector3, Color...).</summary>
 		static bool IsPlain(Type t)
 		{
-			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal)) return true;
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
 			if (!t.IsValueType) return false;
 			if (s_Plain.TryGetValue(t, out bool p)) return p;
 			p = true;

@@ -9,7 +9,7 @@ namespace UnityEngine
 		[NonSerialized] internal GameObject m_GameObject;
 		// lifecycle state kept by Engine
 		[NonSerialized] internal bool m_Registered, m_Awoken, m_EnableCalled, m_Started, m_StartQueued;
-		[NonSerialized] internal Action m_Update, m_LateUpdate;
+		[NonSerialized] internal Action m_Update;
 
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => m_GameObject?.m_Transform;
@@ -18,15 +18,9 @@ namespace UnityEngine
 		internal virtual bool EnabledForMessages => true;
 
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-		public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
 		public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-		public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentInChildren(type, includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentsInChildren(type, includeInactive);
 		public T GetComponentInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentInParent<T>(includeInactive);
-		public Component GetComponentInParent(Type type, bool includeInactive = false) => m_GameObject.GetComponentInParent(type, includeInactive);
 	}
 
 	public class Behaviour : Component
@@ -64,7 +58,5 @@ namespace UnityEngine
 			return Coroutines.Start(this, routine);
 		}
 		public void StopCoroutine(Coroutine routine) { if (routine != null) Coroutines.Stop(routine); }
-		public void StopCoroutine(IEnumerator routine) { if (routine != null) Coroutines.Stop(this, routine); }
-		public void StopAllCoroutines() => Coroutines.StopAll(this);
 	}
 }

@@ -6,13 +6,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-
-	/// <summary>A running coroutine; yield it to wait until it finishes.</summary>
-	public sealed class Coroutine : YieldInstruction
+	/// <summary>A running coroutine, as StopCoroutine takes it.</summary>
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Routine;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal bool m_Done;
 		internal object m_Wait;
@@ -22,7 +19,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Waits that many seconds of scaled time (Time.time).</summary>
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
@@ -52,7 +49,6 @@ namespace UnityEngine
 				return wait;
 			}
 		}
-		public override void Reset() => m_Until = -1;
 	}
 
 	/// <summary>The scheduler: a coroutine runs at once up to its first yield, then resumes in the
@@ -64,7 +60,7 @@ namespace UnityEngine
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine { m_Owner = owner, m_Routine = routine };
+			var co = new Coroutine { m_Owner = owner };
 			co.m_Stack.Push(routine);
 			s_Running.Add(co);
 			Resume(co);
@@ -72,14 +68,6 @@ namespace UnityEngine
 		}
 
 		internal static void Stop(Coroutine co) => co.m_Done = true;
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in s_Running) if (co.m_Owner == (object)owner && co.m_Routine == routine) co.m_Done = true;
-		}
-		internal static void StopAll(MonoBehaviour owner)
-		{
-			foreach (Coroutine co in s_Running) if (co.m_Owner == (object)owner) co.m_Done = true;
-		}
 		internal static void StopAllOf(GameObject go)
 		{
 			foreach (Coroutine co in s_Running) if (co.m_Owner.m_GameObject == go) co.m_Done = true;
@@ -100,7 +88,6 @@ namespace UnityEngine
 				if (co.m_Owner.m_Destroyed) { co.m_Done = true; continue; }
 				if (co.m_YieldFrame >= Time.frameCount) continue;   // yielded this frame: not before the next
 				if (co.m_Wait is WaitForSeconds && Time.time + 1e-5f < co.m_ResumeAt) continue;
-				if (co.m_Wait is Coroutine other && !other.m_Done) continue;
 				Resume(co);
 			}
 			s_Running.RemoveAll(c => c.m_Done);

@@ -7,15 +7,9 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void Log(object message, Object context) => Console.WriteLine(message);
 		public static void LogFormat(string format, params object[] args) => Console.WriteLine(string.Format(format, args));
-		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
-		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 	}
 
@@ -33,9 +27,6 @@ namespace UnityEngine
 				return lang.StartsWith("ru", StringComparison.OrdinalIgnoreCase) ? SystemLanguage.Russian : SystemLanguage.English;
 			}
 		}
-		public static bool isEditor => false;
-		/// <summary>Does what Unity does on quit here (saves PlayerPrefs); the process keeps running.</summary>
-		public static void Quit() => Engine.Quit();
 	}
 
 	public static class Handheld

@@ -1,5 +1,5 @@
 // Stands in for Unity's player loop: the host steps frames (Engine.Step), and the engine sends the
-// script messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy), runs coroutines,
+// script messages (Awake, OnEnable, Start, Update, OnDisable, OnDestroy), runs coroutines,
 // destroys objects at the end of the frame and loads a pending scene. Also Time.
 using System;
 using System.Collections.Generic;
@@ -12,28 +12,24 @@ namespace UnityEngine
 	public static class Engine
 	{
 		/// <summary>Folder of the JSON/text assets read by Resources.Load.</summary>
-		public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+		public static string ResourcesPath { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		/// <summary>Raised each Step after coroutines (Animators, then tweens).</summary>
 		internal static event Action AfterCoroutines;
 		/// <summary>Raised by Reset (e.g. to kill tweens).</summary>
 		internal static event Action OnReset;
 
-		/// <summary>Exceptions thrown by scripts during messages and coroutines (Unity logs them and goes on); cleared by Reset.</summary>
-		public static IReadOnlyList<Exception> Exceptions => s_Exceptions;
-
 		internal const string DontDestroyScene = "DontDestroyOnLoad";
 		internal static string ActiveSceneName = "";
 
-		static readonly List<Exception> s_Exceptions = new List<Exception>();
 		static readonly List<GameObject> s_Objects = new List<GameObject>();          // live objects, creation order
-		static readonly List<Component> s_Updaters = new List<Component>(), s_LateUpdaters = new List<Component>();
+		static readonly List<Component> s_Updaters = new List<Component>();
 		static readonly List<Component> s_PendingStarts = new List<Component>();
 		static readonly List<Object> s_PendingDestroy = new List<Object>();
 		static bool s_ObjectsDirty, s_InStep;
 
 		// ---- host API ----
-		/// <summary>One frame: time, Starts, Updates, coroutines, animators/tweens, LateUpdates, end-of-frame destroys, a pending scene load.</summary>
+		/// <summary>One frame: time, Starts, Updates, coroutines, animators/tweens, end-of-frame destroys, a pending scene load.</summary>
 		public static void Step(float dt)
 		{
 			if (s_InStep) throw new InvalidOperationException("Engine.Step called inside a frame");
@@ -44,10 +40,9 @@ namespace UnityEngine
 				Time.Advance(dt);
 				Input.BeginFrame();
 				RunStarts();
-				RunUpdates(s_Updaters, false);
+				RunUpdates();
 				Coroutines.Run();
 				Guard(AfterCoroutines);
-				RunUpdates(s_LateUpdaters, true);
 				ProcessDestroys();
 				SceneManager.ProcessPendingLoad();
 				Input.EndFrame();
@@ -70,7 +65,7 @@ namespace UnityEngine
 				if (!go.m_Destroyed && go.m_Transform.m_Parent == null) DestroyGameObject(go);
 			s_PendingDestroy.Clear();
 			SceneManager.ClearPending();
-			s_Objects.Clear(); s_Updaters.Clear(); s_LateUpdaters.Clear(); s_PendingStarts.Clear();
+			s_Objects.Clear(); s_Updaters.Clear(); s_PendingStarts.Clear();
 			Coroutines.Clear();
 			Guard(OnReset);
 			Resources.ClearCache();
@@ -78,7 +73,6 @@ namespace UnityEngine
 			Time.Reset();
 			PlayerPrefs.Reload();
 			ActiveSceneName = "";
-			s_Exceptions.Clear();
 		}
 
 		/// <summary>What Unity does on application quit here: PlayerPrefs.Save().</summary>
@@ -99,17 +93,14 @@ namespace UnityEngine
 			c.m_Registered = true;
 			Messages m = Messages.For(c.GetType());
 			if (m.Update != null) { c.m_Update = (Action)m.Update.CreateDelegate(typeof(Action), c); s_Updaters.Add(c); }
-			if (m.LateUpdate != null) { c.m_LateUpdate = (Action)m.LateUpdate.CreateDelegate(typeof(Action), c); s_LateUpdaters.Add(c); }
 		}
 
-		/// <summary>Live components (or GameObjects) of a type on active objects, in creation order.</summary>
+		/// <summary>Live components of a type on active objects, in creation order.</summary>
 		internal static IEnumerable<Object> FindLive(Type type, bool firstOnly)
 		{
-			bool wantGo = type == typeof(GameObject) || type == typeof(Object);
 			foreach (GameObject go in s_Objects)
 			{
 				if (go.m_Destroyed || !go.m_ActiveInHierarchy) continue;
-				if (wantGo) { yield return go; if (firstOnly) yield break; continue; }
 				foreach (Component c in go.m_Components)
 					if (!c.m_Destroyed && type.IsInstanceOfType(c)) { yield return c; if (firstOnly) yield break; }
 			}
@@ -175,8 +166,9 @@ namespace UnityEngine
 			}
 		}
 
-		static void RunUpdates(List<Component> list, bool late)
+		static void RunUpdates()
 		{
+			List<Component> list = s_Updaters;
 			int n = list.Count;
 			bool dirty = false;
 			for (int i = 0; i < n; i++)
@@ -184,7 +176,7 @@ namespace UnityEngine
 				Component c = list[i];
 				if (c.m_Destroyed) { dirty = true; continue; }
 				if (!c.m_Started || !c.m_EnableCalled) continue;
-				try { (late ? c.m_LateUpdate : c.m_Update)(); }
+				try { c.m_Update(); }
 				catch (Exception e) { Report(e); }
 			}
 			if (dirty) list.RemoveAll(c => c.m_Destroyed);
@@ -202,11 +194,10 @@ namespace UnityEngine
 			try { a(); } catch (Exception e) { Report(e); }
 		}
 
-		/// <summary>Logs a script exception like Unity does and keeps it in Exceptions.</summary>
+		/// <summary>Logs a script exception like Unity does.</summary>
 		internal static void Report(Exception e)
 		{
 			while (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
-			s_Exceptions.Add(e);
 			Debug.LogException(e);
 		}
 
@@ -219,21 +210,9 @@ namespace UnityEngine
 			{
 				Object[] batch = s_PendingDestroy.ToArray();
 				s_PendingDestroy.Clear();
-				foreach (Object o in batch) DestroyNow(o);
+				foreach (Object o in batch) DestroyGameObject((GameObject)o);
 			}
 			if (s_ObjectsDirty) { s_Objects.RemoveAll(g => g.m_Destroyed); s_ObjectsDirty = false; }
-		}
-
-		internal static void DestroyNow(Object o)
-		{
-			if (o.m_Destroyed) return;
-			switch (o)
-			{
-				case GameObject go: DestroyGameObject(go); break;
-				case Transform t: Debug.LogError($"Destroying the transform component of '{t.name}' is not permitted; destroy the GameObject instead."); break;
-				case Component c: DestroyComponent(c); break;
-				default: o.m_Destroyed = true; break;
-			}
 		}
 
 		internal static void DestroyGameObject(GameObject go)
@@ -268,19 +247,6 @@ namespace UnityEngine
 			foreach (Transform c in go.m_Transform.m_Children) Collect(c.gameObject, into);
 		}
 
-		static void DestroyComponent(Component c)
-		{
-			if (c.m_GameObject.m_Live)
-			{
-				DeactivateComponent(c);
-				Messages m = Messages.For(c.GetType());
-				if (c.m_Awoken && m.OnDestroy != null) Call(c, m.OnDestroy);
-			}
-			c.m_GameObject.m_Components.Remove(c);
-			c.m_Destroyed = true;
-			if (c is MonoBehaviour mb) Coroutines.StopAll(mb);
-		}
-
 		/// <summary>Scene change: every live root not kept with DontDestroyOnLoad goes at once.</summary>
 		internal static void DestroySceneObjects()
 		{
@@ -302,7 +268,7 @@ namespace UnityEngine
 
 		internal sealed class Messages
 		{
-			public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy;
+			public MethodInfo Awake, OnEnable, Start, Update, OnDisable, OnDestroy;
 			public bool StartIsCoroutine;
 			static readonly Dictionary<Type, Messages> s_Cache = new Dictionary<Type, Messages>();
 
@@ -312,7 +278,7 @@ namespace UnityEngine
 				m = new Messages
 				{
 					Awake = Find(type, "Awake"), OnEnable = Find(type, "OnEnable"), Start = FindMethod(type, "Start", 0),
-					Update = Find(type, "Update"), LateUpdate = Find(type, "LateUpdate"),
+					Update = Find(type, "Update"),
 					OnDisable = Find(type, "OnDisable"), OnDestroy = Find(type, "OnDestroy"),
 				};
 				m.StartIsCoroutine = m.Start != null && typeof(System.Collections.IEnumerator).IsAssignableFrom(m.Start.ReturnType);

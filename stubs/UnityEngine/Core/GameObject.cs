@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal bool m_Live;                // in the scene (gets messages); false for prefab templates
 		internal string m_SceneName;         // meaningful on roots; children report their root's scene
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true, false) { }
 		public GameObject(string name, params Type[] components) : this(name, true, Array.Exists(components, t => typeof(RectTransform).IsAssignableFrom(t)))
 		{
@@ -73,14 +72,9 @@ namespace UnityEngine
 			if (m_Destroyed) throw new InvalidOperationException("AddComponent on a destroyed GameObject");
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
 				throw new ArgumentException($"AddComponent: {type} is not a concrete Component type");
-			if (typeof(Transform).IsAssignableFrom(type))
-			{
-				if (type == typeof(RectTransform) && !(m_Transform is RectTransform)) ReplaceTransform(new RectTransform());
-				return m_Transform;
-			}
+			if (typeof(Transform).IsAssignableFrom(type)) return m_Transform;
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (r != null && GetComponent(r) == null) AddComponent(r);
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			Component c = Cloner.CreateInstance<Component>(type);
 			c.m_GameObject = this;
 			m_Components.Add(c);
@@ -90,20 +84,6 @@ namespace UnityEngine
 				if (m_ActiveInHierarchy) Engine.ActivateComponent(c);
 			}
 			return c;
-		}
-
-		internal void ReplaceTransform(Transform t)
-		{
-			Transform old = m_Transform;
-			t.m_GameObject = this;
-			t.CopyFrom(old);
-			t.m_Parent = old.m_Parent;
-			t.m_Children.AddRange(old.m_Children);
-			m_Components[m_Components.IndexOf(old)] = t;
-			m_Transform = t;
-			if (old.m_Parent != null) old.m_Parent.m_Children[old.m_Parent.m_Children.IndexOf(old)] = t;
-			foreach (Transform child in t.m_Children) child.m_Parent = t;
-			old.m_Destroyed = true;
 		}
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));

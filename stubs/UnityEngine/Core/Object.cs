@@ -17,7 +17,6 @@ namespace UnityEngine
 			set { if (this is Component c) c.gameObject.m_Name = value; else m_Name = value; }
 		}
 
-		public int GetInstanceID() => m_InstanceID;
 		public override string ToString() => $"{name} ({GetType().FullName})";
 
 		/// <summary>As in Unity: a destroyed object equals null; two live or destroyed objects are equal only when the same.</summary>
@@ -34,17 +33,14 @@ namespace UnityEngine
 		public override int GetHashCode() => m_InstanceID;
 
 		// ---- Instantiate ----
-		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, true);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, false);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace, false);
+		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, true);
+		public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false);
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
 
 		// ---- Destroy ----
-		/// <summary>Destroys a GameObject (with its children) or a Component at the end of the frame.</summary>
+		/// <summary>Destroys a GameObject (with its children) at the end of the frame.</summary>
 		public static void Destroy(Object obj) { if (obj) Engine.QueueDestroy(obj); }
-		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;

@@ -21,8 +21,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetMouseButtonDown(int button) => button == 0 && s_Pressed;
-		public static bool GetMouseButton(int button) => button == 0 && s_Pressed;
-		public static int touchCount => s_Pressed ? 1 : 0;
 
 		internal static void BeginFrame()
 		{
@@ -77,15 +75,13 @@ namespace UnityEngine
 	{
 		Vector3 m_Direction;
 		public Vector3 origin;
-		public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
+		public Vector3 direction => m_Direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; m_Direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) => origin + m_Direction * distance;
 		public override string ToString() => $"Origin: {origin}, Dir: {m_Direction}";
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
 		public float distance;
 		public Collider collider { get; internal set; }
 		public Transform transform => collider != null ? collider.transform : null;
@@ -93,8 +89,6 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		[SerializeField, SerializedName("enabled")] bool m_Enabled = true;
-		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
 		internal virtual bool Raycast(Ray ray, float max, out RaycastHit hit) { hit = default; return false; }
 	}
 
@@ -110,19 +104,17 @@ namespace UnityEngine
 			Vector3 s = transform.lossyScale, c = transform.position + Vector3.Scale(s, center);
 			Vector3 half = Vector3.Scale(new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)), size) / 2;
 			float tmin = 0, tmax = max;
-			Vector3 n = Vector3.zero;
 			for (int i = 0; i < 3; i++)
 			{
 				float o = ray.origin[i], d = ray.direction[i], lo = c[i] - half[i], hi = c[i] + half[i];
 				if (Math.Abs(d) < 1e-9f) { if (o < lo || o > hi) return false; continue; }
 				float t1 = (lo - o) / d, t2 = (hi - o) / d;
-				Vector3 axis = Vector3.zero; axis[i] = d > 0 ? -1 : 1;
 				if (t1 > t2) (t1, t2) = (t2, t1);
-				if (t1 > tmin) { tmin = t1; n = axis; }
+				if (t1 > tmin) tmin = t1;
 				if (t2 < tmax) tmax = t2;
 				if (tmin > tmax) return false;
 			}
-			hit = new RaycastHit { point = ray.GetPoint(tmin), normal = n, distance = tmin, collider = this };
+			hit = new RaycastHit { distance = tmin, collider = this };
 			return true;
 		}
 	}
@@ -130,7 +122,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity);
-		/// <summary>The nearest hit among active, enabled BoxColliders (rotation ignored).</summary>
+		/// <summary>The nearest hit among active BoxColliders (rotation ignored).</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = default;
@@ -138,7 +130,7 @@ namespace UnityEngine
 			foreach (Object o in Engine.FindLive(typeof(Collider), false))
 			{
 				var col = (Collider)o;
-				if (col.enabled && col.Raycast(ray, maxDistance, out RaycastHit h) && (!any || h.distance < hitInfo.distance)) { hitInfo = h; any = true; }
+				if (col.Raycast(ray, maxDistance, out RaycastHit h) && (!any || h.distance < hitInfo.distance)) { hitInfo = h; any = true; }
 			}
 			return any;
 		}

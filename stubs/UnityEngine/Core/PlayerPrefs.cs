@@ -2,7 +2,6 @@
 // UNITY_PLAYERPREFS (default PlayerPrefs.json in the current directory); read lazily, written on Save.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text.Json;
 
@@ -54,8 +53,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static bool HasKey(string key) => Values.ContainsKey(key);
-		public static void DeleteKey(string key) => Values.Remove(key);
-		public static void DeleteAll() => Values.Clear();
 
 		/// <summary>Writes every value to the file (ints as numbers, floats as {"float": x}, strings as strings).</summary>
 		public static void Save()

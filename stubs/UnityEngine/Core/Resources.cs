@@ -11,13 +11,11 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> s_Json = new Dictionary<string, Object>();
 		static readonly Dictionary<(Type, string), Object> s_Other = new Dictionary<(Type, string), Object>();
-		static readonly string[] s_TextExtensions = { ".txt", ".json", ".csv", ".xml", ".bytes" };
 
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-		public static Object Load(string path) => Load(path, typeof(Object));
 
-		/// <summary>A prefab gives its root GameObject, or for a component type (or interface) that component of the root;
-		/// an asset file gives the asset when it has the type; Sprite/Texture/AudioClip/Material with no file give a
+		/// <summary>A prefab gives its root GameObject, or for a component type that component of the root;
+		/// an asset file gives the asset when it has the type; Sprite/Texture2D/AudioClip/Material with no file give a
 		/// placeholder named by the path; TextAsset reads &lt;path&gt;.txt (null when missing, as in Unity).</summary>
 		public static Object Load(string path, Type type)
 		{
@@ -25,9 +23,8 @@ namespace UnityEngine
 			if (typeof(TextAsset).IsAssignableFrom(type))
 			{
 				if (s_Other.TryGetValue((typeof(TextAsset), path), out Object t)) return t;
-				foreach (string ext in s_TextExtensions)
-					if (File.Exists(file + ext))
-						return s_Other[(typeof(TextAsset), path)] = new TextAsset(File.ReadAllText(file + ext, Encoding.UTF8)) { m_Name = LastSegment(path) };
+				if (File.Exists(file + ".txt"))
+					return s_Other[(typeof(TextAsset), path)] = new TextAsset(File.ReadAllText(file + ".txt", Encoding.UTF8)) { m_Name = LastSegment(path) };
 				return null;
 			}
 			if (File.Exists(file + ".json"))
@@ -35,20 +32,19 @@ namespace UnityEngine
 				if (!s_Json.TryGetValue(path, out Object asset)) asset = AssetLoader.LoadFile(path, file + ".json", s_Json);
 				if (asset is GameObject go)
 				{
-					if (type == typeof(GameObject) || type == typeof(Object)) return go;
-					if (typeof(Component).IsAssignableFrom(type) || type.IsInterface) return go.GetComponent(type) as Object;
+					if (type == typeof(GameObject)) return go;
+					if (typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
 					return null;
 				}
 				return type.IsInstanceOfType(asset) ? asset : null;
 			}
-			Type placeholder = type == typeof(Texture) ? typeof(Texture2D) : type;
-			if (placeholder == typeof(Sprite) || placeholder == typeof(Texture2D) || placeholder == typeof(AudioClip) || placeholder == typeof(Material))
+			if (type == typeof(Sprite) || type == typeof(Texture2D) || type == typeof(AudioClip) || type == typeof(Material))
 			{
-				if (!s_Other.TryGetValue((placeholder, path), out Object p))
+				if (!s_Other.TryGetValue((type, path), out Object p))
 				{
-					p = (Object)Activator.CreateInstance(placeholder);
+					p = (Object)Activator.CreateInstance(type);
 					p.m_Name = path;
-					s_Other[(placeholder, path)] = p;
+					s_Other[(type, path)] = p;
 				}
 				return p;
 			}

@@ -2,12 +2,11 @@
 // scale. World position = parent position + parent lossy scale * local position; rotation does not move children
 // (there is no Quaternion: the game only uses Euler angles).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] internal Transform m_Parent;
 		[NonSerialized] internal readonly List<Transform> m_Children = new List<Transform>();
@@ -55,7 +54,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
 		// ---- placement ----
 		public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
@@ -89,16 +87,15 @@ namespace UnityEngine
 		static float Wrap(float d) { d %= 360; return d < 0 ? d + 360 : d; }
 	}
 
-	/// <summary>anchoredPosition is the x/y of localPosition (anchors at the parent's pivot); rect is sized by sizeDelta.</summary>
+	/// <summary>anchoredPosition is the x/y of localPosition (anchors at the parent's pivot); rect is sized by sizeDelta, centred.</summary>
 	public class RectTransform : Transform
 	{
 		[NonSerialized] public Vector2 sizeDelta;
-		[NonSerialized] public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
 		internal override void CopyFrom(Transform o)
 		{
 			base.CopyFrom(o);
-			if (o is RectTransform r) { sizeDelta = r.sizeDelta; pivot = r.pivot; }
+			if (o is RectTransform r) sizeDelta = r.sizeDelta;
 		}
 
 		public Vector2 anchoredPosition
@@ -106,6 +103,6 @@ namespace UnityEngine
 			get => new Vector2(m_LocalPosition.x, m_LocalPosition.y);
 			set => m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z);
 		}
-		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+		public Rect rect => new Rect(-0.5f * sizeDelta.x, -0.5f * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 	}
 }

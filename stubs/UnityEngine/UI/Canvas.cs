@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine.Canvas and UnityEngine.UI.CanvasScaler: markers of a UI root; nothing is drawn,
 // the canvas keeps its RectTransform's scale as set.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine
 {
 	[RequireComponent(typeof(RectTransform))]
@@ -13,7 +11,7 @@ namespace UnityEngine
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(Canvas))]
-	public class CanvasScaler : UIBehaviour
+	public class CanvasScaler : MonoBehaviour
 	{
 	}
 }

@@ -1,13 +1,11 @@
-// Stand-in for UnityEngine.UI.Graphic, MaskableGraphic, Text, Image and Mask: UI elements that keep what
+// Stand-in for UnityEngine.UI.Graphic, Text, Image and Mask: UI elements that keep what
 // they would draw (colour, text, sprite, fill) for the game and the host to read.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(RectTransform))]
-	public abstract class Graphic : UIBehaviour
+	public abstract class Graphic : MonoBehaviour
 	{
-		// Serialized as "color" (JSON [r,g,b(,a)]).
+		// Serialized as "color" (JSON [r,g,b]).
 		public Color color = Color.white;
 
 		public RectTransform rectTransform
@@ -16,17 +14,13 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public abstract class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		// Serialized as "text".
 		public string text = "";
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		// Serialized as "sprite".
 		public Sprite sprite;
@@ -44,7 +38,7 @@ namespace UnityEngine.UI
 	}
 
 	[RequireComponent(typeof(RectTransform))]
-	public class Mask : UIBehaviour
+	public class Mask : MonoBehaviour
 	{
 	}
 }

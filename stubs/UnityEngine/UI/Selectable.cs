@@ -1,33 +1,21 @@
-// Stand-in for UnityEngine.UI.Selectable, Button and Toggle: controls the host clicks through
-// IPointerClickHandler; a click does what Unity's does (Button: onClick; Toggle: flips isOn).
+// Stand-in for UnityEngine.UI.Selectable, Button and Toggle: controls that the host clicks (a Button's
+// onClick is invoked; a Toggle's isOn flips, which raises onValueChanged).
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(RectTransform))]
-	public class Selectable : UIBehaviour
+	public class Selectable : MonoBehaviour
 	{
 		// Serialized as "interactable".
 		public bool interactable = true;
 
 		// Serialized as "image": the target graphic (as an Image).
 		public Image image;
-
-		public Graphic targetGraphic
-		{
-			get { return image; }
-			set { image = value as Image; }
-		}
-
-		public virtual bool IsInteractable()
-		{
-			return interactable;
-		}
 	}
 
-	public class Button : Selectable, IPointerClickHandler
+	public class Button : Selectable
 	{
 		[Serializable]
 		public class ButtonClickedEvent : UnityEvent
@@ -36,34 +24,14 @@ namespace UnityEngine.UI
 
 		// Serialized as "onClick": {"calls": [...]}.
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-		/// <summary>
-		/// A left click on an active, interactable button invokes onClick.
-		/// </summary>
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (eventData != null && eventData.button != PointerEventData.InputButton.Left)
-				return;
-			Press();
-		}
-
-		private void Press()
-		{
-			if (!IsActive() || !IsInteractable())
-				return;
-			onClick.Invoke();
-		}
 	}
 
-	public class Toggle : Selectable, IPointerClickHandler
+	public class Toggle : Selectable
 	{
 		[Serializable]
 		public class ToggleEvent : UnityEvent<bool>
 		{
 		}
-
-		// Serialized as "graphic": the check mark.
-		public Graphic graphic;
 
 		// Serialized as "onValueChanged": {"calls": [...]}; a call without "arg" gets the new isOn.
 		public ToggleEvent onValueChanged = new ToggleEvent();
@@ -84,18 +52,6 @@ namespace UnityEngine.UI
 				m_IsOn = value;
 				onValueChanged.Invoke(m_IsOn);
 			}
-		}
-
-		/// <summary>
-		/// A left click on an active, interactable toggle flips isOn.
-		/// </summary>
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (eventData != null && eventData.button != PointerEventData.InputButton.Left)
-				return;
-			if (!IsActive() || !IsInteractable())
-				return;
-			isOn = !isOn;
 		}
 	}
 }

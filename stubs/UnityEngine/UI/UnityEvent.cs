@@ -2,7 +2,6 @@
 // calls (target GameObject, method name, optional argument) come from assets, plus listeners added in code.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Reflection;
 
 namespace UnityEngine.Events
@@ -25,11 +24,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		[SerializeField] private List<PersistentCall> calls = new List<PersistentCall>();
-
-		public int GetPersistentEventCount()
-		{
-			return calls == null ? 0 : calls.Count;
-		}
 
 		/// <summary>
 		/// Runs the persistent calls in order. eventArgType is null for an event without argument.
@@ -65,9 +59,8 @@ namespace UnityEngine.Events
 
 			// Preference levels; each level scans all receivers in order before the next level is tried.
 			// With "arg": a 1-parameter method whose parameter the text converts to.
-			// Without: a 1-parameter method taking the event's argument, then a 0-parameter method,
-			// then a 1-parameter method given the parameter type's default value (as Unity's inspector does).
-			int levels = call.arg != null ? 1 : 3;
+			// Without: a 1-parameter method taking the event's argument, then a 0-parameter method.
+			int levels = call.arg != null ? 1 : 2;
 			for (int level = 0; level < levels; level++)
 			{
 				foreach (object candidate in receivers)
@@ -107,12 +100,6 @@ namespace UnityEngine.Events
 								argument = null;
 								return method;
 							}
-							if (level == 2 && parameterType != null)
-							{
-								receiver = candidate;
-								argument = parameterType.IsValueType ? Activator.CreateInstance(parameterType) : null;
-								return method;
-							}
 						}
 					}
 				}
@@ -123,54 +110,16 @@ namespace UnityEngine.Events
 		}
 
 		/// <summary>
-		/// Converts an asset's argument text to bool, int, long, float, double, string or an enum (by name or number).
+		/// Converts an asset's argument text to bool.
 		/// </summary>
 		internal static bool TryConvert(string text, Type type, out object value)
 		{
 			value = null;
-			CultureInfo inv = CultureInfo.InvariantCulture;
 			text = text.Trim();
-			if (type == typeof(string) || type == typeof(object))
-			{
-				value = text;
-				return true;
-			}
 			if (type == typeof(bool))
 			{
 				bool b;
 				if (bool.TryParse(text, out b)) { value = b; return true; }
-				if (text == "1") { value = true; return true; }
-				if (text == "0") { value = false; return true; }
-				return false;
-			}
-			double d;
-			bool isNumber = double.TryParse(text, NumberStyles.Float, inv, out d);
-			if (type == typeof(int))
-			{
-				if (isNumber && d == Math.Floor(d) && d >= int.MinValue && d <= int.MaxValue) { value = (int)d; return true; }
-				return false;
-			}
-			if (type == typeof(long))
-			{
-				long l;
-				if (long.TryParse(text, NumberStyles.Integer, inv, out l)) { value = l; return true; }
-				return false;
-			}
-			if (type == typeof(float))
-			{
-				if (isNumber) { value = (float)d; return true; }
-				return false;
-			}
-			if (type == typeof(double))
-			{
-				if (isNumber) { value = d; return true; }
-				return false;
-			}
-			if (type.IsEnum)
-			{
-				if (isNumber && d == Math.Floor(d)) { value = Enum.ToObject(type, (long)d); return true; }
-				object e;
-				if (Enum.TryParse(type, text, true, out e)) { value = e; return true; }
 				return false;
 			}
 			return false;
@@ -184,17 +133,7 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction call)
 		{
-			Listeners().Add(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			Listeners().RemoveAll(l => l == call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			Listeners().Clear();
+			listeners.Add(call);
 		}
 
 		/// <summary>
@@ -203,16 +142,8 @@ namespace UnityEngine.Events
 		public void Invoke()
 		{
 			InvokePersistent(null, null);
-			foreach (UnityAction listener in Listeners().ToArray())
+			foreach (UnityAction listener in listeners.ToArray())
 				listener();
-		}
-
-		// An instance made without its constructor (by a serializer) has no list yet.
-		private List<UnityAction> Listeners()
-		{
-			if (listeners == null)
-				listeners = new List<UnityAction>();
-			return listeners;
 		}
 	}
 
@@ -223,17 +154,7 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction<T0> call)
 		{
-			Listeners().Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			Listeners().RemoveAll(l => l == call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			Listeners().Clear();
+			listeners.Add(call);
 		}
 
 		/// <summary>
@@ -242,15 +163,8 @@ namespace UnityEngine.Events
 		public void Invoke(T0 arg0)
 		{
 			InvokePersistent(typeof(T0), arg0);
-			foreach (UnityAction<T0> listener in Listeners().ToArray())
+			foreach (UnityAction<T0> listener in listeners.ToArray())
 				listener(arg0);
-		}
-
-		private List<UnityAction<T0>> Listeners()
-		{
-			if (listeners == null)
-				listeners = new List<UnityAction<T0>>();
-			return listeners;
 		}
 	}
 }
