@@ -327,7 +327,7 @@ namespace DG.Tweening
 	}
 
 	/// <summary>
-	/// The running tweens (not those inside a Sequence); updated by UnityEngine.H2Hooks.
+	/// The running tweens (not those inside a Sequence); updated by UnityEngine.FrameHooks.
 	/// </summary>
 	internal static class TweenManager
 	{
@@ -335,7 +335,7 @@ namespace DG.Tweening
 
 		internal static void Add(Tween t)
 		{
-			H2Hooks.Ensure();
+			FrameHooks.Ensure();
 			tweens.Add(t);
 		}
 

@@ -42,7 +42,7 @@ namespace UnityEngine
 
 		private void Awake()
 		{
-			H2Hooks.Ensure();
+			FrameHooks.Ensure();
 			if (!animators.Contains(this))
 				animators.Add(this);
 		}
@@ -113,7 +113,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Called by H2Hooks once a frame: every live, active and enabled Animator, in creation order.
+		/// Called by FrameHooks once a frame: every live, active and enabled Animator, in creation order.
 		/// </summary>
 		internal static void UpdateAll()
 		{

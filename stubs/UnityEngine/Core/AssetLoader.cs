@@ -1,5 +1,8 @@
-// Stands in for Unity's asset import: reads the JSON prefab and asset format of the team contracts
-// (keys are C# field names; unknown keys are errors) into templates and asset objects.
+// Stands in for Unity's asset import: reads src/Resources/<path>.json into templates and asset objects.
+// A prefab: {"name", "active", "position": [x,y,z], "sizeDelta": [w,h], "components": [{"type": "Full.Name",
+// <field>: <value>...}], "children": [...]}; an asset: {"type": "Full.Name", <field>: <value>...}. Keys are
+// C# field names (unknown keys are errors); {"ref": "Child/Grandchild"} points into the prefab ("" is its
+// root), {"asset": "Path"} at another resource (art with no file is a blank placeholder named by its path).
 using System;
 using System.Collections;
 using System.Collections.Generic;

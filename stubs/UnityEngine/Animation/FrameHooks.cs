@@ -2,7 +2,7 @@
 // Engine.AfterCoroutines each frame, and kills every tween on Engine.Reset.
 namespace UnityEngine
 {
-	internal static class H2Hooks
+	internal static class FrameHooks
 	{
 		private static bool hooked;
 
