@@ -8,8 +8,8 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The bot cook of duo mode (issue 10), run inside the test process with a fixed seed, so the
-	/// orders and the bot's choices repeat. Nobody taps: the first cook stands.
+	/// The bot cook of duo mode, run inside the test process with a fixed seed, so the orders and
+	/// the bot's choices repeat. Nobody taps: the first cook stands.
 	/// </summary>
 	[Collection("engine")]
 	public class BotTests

@@ -173,6 +173,7 @@ namespace Tests
 				+ "show RecipeBook/List; click RecipeRow(Clone); click NextButton; click NextButton; show RecipeShower", Prefs("0|120"));
 			// Open, and without a record no stars.
 			Assert.Equal("LevelButton2 [UI/Sprites/LevelActive]\nLevelNumShadow \"3\"\nLevelNum \"3\"\n", Node(Play.After(output, "show Map"), "LevelButton2"));
+			Assert.Contains("StarsTotal \"2\"", Play.After(output, "show Map"));
 			Assert.DoesNotContain("Star ", Play.After(output, "show RecipeBook/List"));
 			Assert.Equal("RecipeShower\nIcon [Recipes/Бургер]\nTitle \"4. Burger\"\nNextButton\nPrevButton\nBackButton\n",
 				Node(Play.After(output, "show RecipeShower"), "RecipeShower"));

@@ -171,14 +171,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AScoreExactlyAtAThresholdGivesThatStarOnTheMap()
-		{
-			string output = Play.Run("click MapButton; wait 1; show Map", Play.Prefs("{\"LevelProgress\": \"0|120\"}"));
-			Assert.Matches("LevelButton0 .*\n.*\n.*\n +Star0 \\[UI/Sprites/StarFull\\]\n +Star1 \\[UI/Sprites/StarFull\\]\n +Star2 \\[UI/Sprites/StarEmpty\\]", output);
-			Assert.Contains("StarsTotal \"2\"", output);
-		}
-
-		[Fact]
 		public void TheTutorialLockStopsTimeAndOrders_ButDeliveriesCount()
 		{
 			string output = Play.Run(Open(0) + "wait 40; show OrdersPanel(Clone); click ChiefMessage; click ChiefMessage; wait 3; "

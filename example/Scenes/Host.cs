@@ -171,11 +171,11 @@ namespace Start
 			Vector2 start = ScreenPoint(go);
 			var delta = new Vector2(dx, dy);
 			foreach (IBeginDragHandler handler in begin)
-				handler.OnBeginDrag(new PointerEventData { position = start, pressPosition = start });
+				handler.OnBeginDrag(new PointerEventData { position = start });
 			foreach (IDragHandler handler in drag)
-				handler.OnDrag(new PointerEventData { position = start + delta, pressPosition = start, delta = delta });
+				handler.OnDrag(new PointerEventData { position = start + delta, delta = delta });
 			foreach (IEndDragHandler handler in end)
-				handler.OnEndDrag(new PointerEventData { position = start + delta, pressPosition = start, delta = delta });
+				handler.OnEndDrag(new PointerEventData { position = start + delta, delta = delta });
 		}
 
 		/// <summary>A UI object's screen point is its position; a world object's is where the camera shows it.</summary>

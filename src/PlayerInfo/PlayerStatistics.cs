@@ -128,7 +128,7 @@ public static class PlayerStatistics
 
 		var props = new Dictionary<string, object>();
 
-		props.Add("Session", Get(ParamType.Session));
+		props.Add("Session", values[ParamType.Session]);
         props.Add("GameStart", Get(ParamType.GameStart));
         props.Add("GameOver", Get(ParamType.GameOver));
         props.Add("StarsGainTotal", Get(ParamType.StarsGainTotal));

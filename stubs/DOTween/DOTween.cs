@@ -14,11 +14,11 @@ namespace DG.Tweening
 		}
 
 		/// <summary>
-		/// Kills every running tween without completing it; returns how many.
+		/// Kills every running tween without completing it.
 		/// </summary>
-		public static int KillAll(bool complete = false)
+		public static void KillAll()
 		{
-			return TweenManager.KillAll();
+			TweenManager.KillAll();
 		}
 	}
 
@@ -99,7 +99,7 @@ namespace DG.Tweening
 
 		public static Tweener DOColor(this Graphic target, Color endValue, float duration)
 		{
-			return new TweenerCore<Color>(target, () => target.color, c => target.color = c, endValue, duration, Lerp.C);
+			return new TweenerCore<Color>(target, () => target.color, c => target.color = c, endValue, duration, Color.Lerp);
 		}
 
 		public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
@@ -136,11 +136,6 @@ namespace DG.Tweening
 		internal static Vector3 V3(Vector3 a, Vector3 b, float t)
 		{
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
-		internal static Color C(Color a, Color b, float t)
-		{
-			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
 	}
 }

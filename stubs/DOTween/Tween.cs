@@ -373,19 +373,14 @@ namespace DG.Tweening
 			tweens.RemoveAll(t => !t.active || t.sequenceParent != null);
 		}
 
-		internal static int KillAll()
+		internal static void KillAll()
 		{
-			int count = 0;
 			foreach (Tween t in tweens.ToArray())
 			{
 				if (t.active && t.sequenceParent == null)
-				{
 					t.Deactivate();
-					count++;
-				}
 			}
 			tweens.Clear();
-			return count;
 		}
 	}
 }

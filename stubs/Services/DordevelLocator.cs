@@ -26,13 +26,11 @@ public class DordevelPlugin
 	}
 
 	/// <summary>
-	/// Prints "[Ads] interstitial shown", then calls onClosed.
+	/// Prints "[Ads] interstitial shown".
 	/// </summary>
-	public void ShowInterstitial(Action onClosed = null)
+	public void ShowInterstitial()
 	{
 		Debug.Log("[Ads] interstitial shown");
-		if (onClosed != null)
-			onClosed();
 	}
 
 	/// <summary>

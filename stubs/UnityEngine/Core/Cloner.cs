@@ -76,7 +76,7 @@ namespace UnityEngine
 			return map[original];
 		}
 
-		static void Collect(GameObject go, List<GameObject> into)
+		internal static void Collect(GameObject go, List<GameObject> into)
 		{
 			into.Add(go);
 			foreach (Transform c in go.m_Transform.m_Children) Collect(c.gameObject, into);

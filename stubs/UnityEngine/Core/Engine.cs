@@ -26,28 +26,21 @@ namespace UnityEngine
 		static readonly List<Component> s_Updaters = new List<Component>();
 		static readonly List<Component> s_PendingStarts = new List<Component>();
 		static readonly List<Object> s_PendingDestroy = new List<Object>();
-		static bool s_ObjectsDirty, s_InStep;
+		static bool s_ObjectsDirty;
 
 		// ---- host API ----
 		/// <summary>One frame: time, Starts, Updates, coroutines, animators/tweens, end-of-frame destroys, a pending scene load.</summary>
 		public static void Step(float dt)
 		{
-			if (s_InStep) throw new InvalidOperationException("Engine.Step called inside a frame");
-			if (dt < 0) throw new ArgumentOutOfRangeException(nameof(dt));
-			s_InStep = true;
-			try
-			{
-				Time.Advance(dt);
-				Input.BeginFrame();
-				RunStarts();
-				RunUpdates();
-				Coroutines.Run();
-				Guard(AfterCoroutines);
-				ProcessDestroys();
-				SceneManager.ProcessPendingLoad();
-				Input.EndFrame();
-			}
-			finally { s_InStep = false; }
+			Time.Advance(dt);
+			Input.BeginFrame();
+			RunStarts();
+			RunUpdates();
+			Coroutines.Run();
+			Guard(AfterCoroutines);
+			ProcessDestroys();
+			SceneManager.ProcessPendingLoad();
+			Input.EndFrame();
 		}
 
 		/// <summary>Steps frames of 1/30 s until at least that much unscaled time has passed.</summary>
@@ -219,7 +212,7 @@ namespace UnityEngine
 		{
 			if (go.m_Destroyed || go.m_BeingDestroyed) return;
 			var all = new List<GameObject>();
-			Collect(go, all);
+			Cloner.Collect(go, all);
 			foreach (GameObject g in all) g.m_BeingDestroyed = true;
 			go.RefreshActive();                                   // OnDisable down the tree
 			foreach (GameObject g in all)
@@ -239,12 +232,6 @@ namespace UnityEngine
 				Coroutines.StopAllOf(g);
 			}
 			s_ObjectsDirty = true;
-		}
-
-		static void Collect(GameObject go, List<GameObject> into)
-		{
-			into.Add(go);
-			foreach (Transform c in go.m_Transform.m_Children) Collect(c.gameObject, into);
 		}
 
 		/// <summary>Scene change: every live root not kept with DontDestroyOnLoad goes at once.</summary>
@@ -301,18 +288,13 @@ namespace UnityEngine
 		public static float unscaledTime { get; private set; }
 		public static float timeSinceLevelLoad { get; private set; }
 		public static int frameCount { get; private set; }
-		static float s_TimeScale = 1;
-		public static float timeScale
-		{
-			get => s_TimeScale;
-			set { if (value < 0) throw new ArgumentException("Time.timeScale can't be negative"); s_TimeScale = value; }
-		}
+		public static float timeScale { get; set; } = 1;
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
 			unscaledDeltaTime = dt;
-			deltaTime = dt * s_TimeScale;
+			deltaTime = dt * timeScale;
 			time += deltaTime;
 			unscaledTime += dt;
 			timeSinceLevelLoad += deltaTime;
@@ -324,7 +306,7 @@ namespace UnityEngine
 		{
 			deltaTime = unscaledDeltaTime = time = unscaledTime = timeSinceLevelLoad = 0;
 			frameCount = 0;
-			s_TimeScale = 1;
+			timeScale = 1;
 		}
 	}
 }

@@ -29,6 +29,5 @@ namespace UnityEngine.EventSystems
 	{
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
 	}
 }
