@@ -14,20 +14,21 @@ namespace Tests
 	[Collection("engine")]
 	public class BotTests
 	{
-		// A saved name: no random one is drawn, so the seed alone decides the run.
-		const string Prefs = "{\"PlayerName\": \"Cook\"}";
+		// A saved name: no random one is drawn, so the seed alone decides the run. Level1's
+		// tutorial is done: while it runs, the player has both cooks.
+		const string Prefs = "{\"PlayerName\": \"Cook\", \"TutorialLevel1_State\": 1}";
 
 		/// <summary>
-		/// Level2 in duo mode, as the Hangar's duo toggle and level button leave it; the level is
-		/// loaded at once because the Hangar's lock state is read once per process. Seed 1
-		/// makes a salad with tomato the first order, the one dish the bot can finish alone.
+		/// The level in duo mode, as the Hangar's duo toggle and level button leave it; the level
+		/// is loaded at once because the Hangar's lock state is read once per process. In Level2
+		/// seed 1 makes a salad with tomato the first order; Level1 orders only onion soup.
 		/// </summary>
-		static GameController StartDuo()
+		static GameController StartDuo(int level = 2)
 		{
 			LoadParams.Mode = LoadParams.ControlMode.DuoWithBot;
-			LoadParams.LevelID = 2;
+			LoadParams.LevelID = level;
 			UnityEngine.Random.InitState(1);
-			InProcess.Load("Level2", Prefs);
+			InProcess.Load("Level" + level, Prefs);
 			return Object.FindObjectOfType<GameController>();
 		}
 
@@ -58,6 +59,25 @@ namespace Tests
 				// the player's own cook never moved nor held anything: the bot did it all
 				Assert.Equal(player, cooks[0].Character.position);
 				Assert.Null(cooks[0].Container);
+			}
+			finally
+			{
+				Restore();
+			}
+		}
+
+		[Fact]
+		public void BotAloneCooksAndDeliversASoup()
+		{
+			try
+			{
+				GameController game = StartDuo(1);
+				int delivered = 0;
+				game.OnOrderSuccess.AddListener(order => delivered++);
+
+				InProcess.Do("wait 60");
+
+				Assert.True(delivered > 0, "the bot delivered no soup");
 			}
 			finally
 			{

@@ -13,12 +13,12 @@ namespace Game.Player
 	public class AIStateCollect : AIState 
 	{
 		/// <summary>
-		/// Looks only at modules with the same owner, with no container filter, so Think and
-		/// Collect agree on what counts as takeable.
+		/// Looks for the food loose in a holder (not in a pan) or in a finished container that
+		/// combines into it, so Think and Collect agree on what counts as takeable.
 		/// </summary>
 		public static Module GetModuleForTake (PlayerTargetingAI targeting, FoodName food, out Transform usePoint)
 		{
-			return targeting.GetModule(food, out usePoint, null);
+			return targeting.GetModule(food, out usePoint, null, afterCombine: true, containerType: Container.Types.None);
 		}
 
 		FoodName take;

@@ -17,7 +17,7 @@ namespace Game.Player
 			Targeting.Target = null;
 			Targeting.TargetPlace = null;
 			Transform usePoint;
-			Module module = Targeting.GetModule(Targeting.TargetFood.Name, out usePoint);
+			Module module = Targeting.GetModule(Targeting.TargetFood.Name, out usePoint, afterCombine: true);
 			// Delivery is only attempted if some module already has the food or no ingredient is
 			// missing.
 			foodCanBeCollectedToDeliver = (module) || (Targeting.MissingIngredient == null);
@@ -57,7 +57,7 @@ namespace Game.Player
 					}
 					else
 					{
-						Targeting.Target = Targeting.GetModule(Targeting.TargetFood.Name, out usePlace);
+						Targeting.Target = Targeting.GetModule(Targeting.TargetFood.Name, out usePlace, afterCombine: true);
 						// When no module holds the finished food, it looks for an ingredient the
 						// plate can still take.
 						for (int i = 0; (Targeting.Target == null) && (i < Targeting.TargetIngredients.Length); i++)
@@ -65,7 +65,7 @@ namespace Game.Player
 							FoodInfo food = FoodList.GetFood(Targeting.TargetIngredients[i]);
 							if ((food != null) && FoodCombiner.CanCombine(container.Foods, food))
 							{
-								Targeting.Target = Targeting.GetModule(Targeting.TargetIngredients[i], out usePlace);
+								Targeting.Target = Targeting.GetModule(Targeting.TargetIngredients[i], out usePlace, afterCombine: true);
 							}
 						}
 

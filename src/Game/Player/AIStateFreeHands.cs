@@ -22,8 +22,8 @@ namespace Game.Player
 			Transform usePlace;
 			Module.Types type = ((Targeting.Player.Container.Type == Container.Types.Fryingpan) || (Targeting.Player.Container.Type == Container.Types.Saucepan))
 				? Module.Types.Cooker : Module.Types.None;
-			// Tries looser searches in turn: own free modules, then occupied own ones, then any
-			// owner's. The computed cooker type is not passed to these searches.
+			// Looks for a module without a container, not a food place: the nearest plain one,
+			// then the first of any type. The computed cooker type is not passed to these searches.
 			Targeting.Target = Targeting.GetModule(Module.Types.None, out usePlace, withoutContainer: true, ignoreModuleType: Module.Types.FoodPlace)
 				?? Targeting.GetModule(out usePlace, withoutContainer: true, ignoreModuleType: Module.Types.FoodPlace)
 				?? Targeting.GetModule(Module.Types.None, out usePlace, withoutContainer: true, ignoreModuleType: Module.Types.FoodPlace)

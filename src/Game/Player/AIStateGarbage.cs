@@ -41,8 +41,8 @@ namespace Game.Player
 					// remove back
 					Module.Types type = ((Targeting.Player.Container.Type == Container.Types.Fryingpan) || (Targeting.Player.Container.Type == Container.Types.Saucepan))
 						? Module.Types.Cooker : Module.Types.None;
-					// Pans go back to a cooker the player owns; other containers go to any free
-					// module the player owns.
+					// Pans go back to a free cooker; other containers go to any module without a
+					// container.
 					Targeting.Target = Targeting.GetModule(type, out usePlace, withoutContainer: true);
 					if (Targeting.Target)
 					{
@@ -57,7 +57,7 @@ namespace Game.Player
 			}
 			else
 			{
-				// With empty hands, garbage is searched for on modules of any owner.
+				// With empty hands, garbage is searched for on every module.
 				Targeting.Target = Targeting.GetModule(garbageFood, out usePlace);
 				if (Targeting.Target)
 				{

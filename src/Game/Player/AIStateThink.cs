@@ -33,7 +33,7 @@ namespace Game.Player
 				Transform usePoint;
 				FoodInfo food = Targeting.Game.Orders[order].Food;
 				if ((food == null) || (food.Recipe == null)) continue;
-				Module module = Targeting.GetModule(food.Name, out usePoint);
+				Module module = Targeting.GetModule(food.Name, out usePoint, afterCombine: true);
 				if (module)
 				{
 					// A ready dish is delivered if it is not on a plate, a tray exists, or the
@@ -107,7 +107,7 @@ namespace Game.Player
 					{
 						FoodInfo find = FoodList.GetFood(completed[i]);
 						if (find == null) continue;
-						// Completed foods whose recipe module is busy: free up an owned one
+						// Completed foods whose recipe module is busy: free up a suitable one
 						// instead.
 						module = Targeting.GetModule(find.Recipe, out usePoint, sutable: true);
 						if (module == null) continue;
