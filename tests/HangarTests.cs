@@ -95,7 +95,7 @@ namespace Tests
 		[Fact]
 		public void ModeSwitchShowsTheModeAndALevelStartsWithTheBot()
 		{
-			string output = Play.Run("click ModeButton; show Canvas; click SingleButton; show ModeSwitcher; click MapButton; wait 1; click LevelButton1; wait 2", Prefs());
+			string output = Play.Run("click ModeButton; show Canvas; click SingleButton; show ModeSwitcher; click MapButton; wait 1; click LevelButton1; wait 2", Prefs(more: ", \"TutorialLevel1_State\": 1"));
 			Assert.Contains("RecipesButton\nMapButton\nSettingsButton\nModeSwitcher\nSingleButton [UI/Sprites/ModeSingle]\n", Node(Play.After(output, "show Canvas"), "Canvas"));
 			Assert.Equal("ModeSwitcher\nDuoButton [UI/Sprites/ModeDuo]\n", Node(Play.After(output, "show ModeSwitcher"), "ModeSwitcher"));
 			Assert.Contains("AIStateThink: Enter", Play.After(output, "wait 2"));
@@ -185,22 +185,20 @@ namespace Tests
 			string output = Play.Run("click RecipesButton; wait 1; click RecipeRow(Clone); drag RecipeShower -10; drag RecipeShower -300 60; show RecipeShower/Title", Prefs());
 			Assert.Equal(new[] { "2. Tomato salad" }, All(output, "Title \"(.*)\""));
 		}
+
+		[Fact]
+		public void CookWavesAfterAWhileToTheMusic()
+		{
+			string output = Play.Run("wait 0.9; show Cook; wait 2.2; show Cook; show SoundManager", Prefs());
+			Assert.Equal(new[] { "Cook", "Cook {Wave}" }, All(output, "> show Cook\n(.*)\n"));
+			Assert.Contains("SoundManager (plays Sounds/music-hangar)\n", output);
+		}
 	}
 
-	/// <summary>What the output cannot show: the cook's animator state, the map strip's place.</summary>
+	/// <summary>What the output cannot show: the map strip's place.</summary>
 	[Collection("engine")]
 	public class HangarEngineTests
 	{
-		[Fact]
-		public void CookWavesAfterAWhile()
-		{
-			InProcess.Load("Hangar");
-			Animator cook = Start.Host.Find("Cook").GetComponent<Animator>();
-			InProcess.Do("wait 0.9");
-			Assert.False(cook.GetCurrentAnimatorStateInfo(0).IsName("Wave"));
-			InProcess.Do("wait 2.2");
-			Assert.True(cook.GetCurrentAnimatorStateInfo(0).IsName("Wave"));
-		}
 
 		[Fact]
 		public void MapStripGlidesAfterADragAndStopsAtItsEnds()

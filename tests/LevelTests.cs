@@ -108,7 +108,7 @@ namespace Tests
 			// A first run (nothing saved but the tutorial): game over must not throw either.
 			string prefs = Skipped(1);
 			string output = Play.Run(Open(1) + "show TimeField(Clone); " + Soup("Cooker1") + Soup("Cooker2") + Soup("Cooker1")
-				+ "show TimeField(Clone); wait 25; show GameOver; click GameOver; show GameOver; click GameOver/HangarButton; wait 3; show Map", prefs);
+				+ "show TimeField(Clone); wait 25; show GameOver; click GameOver; show GameOver; tap OnionPlace; wait 2; show Player1; click GameOver/HangarButton; wait 3; show Map", prefs);
 			string[] time = All(output, "show TimeField(Clone)");
 			Assert.Contains("Progress fill 0.98", time[0]); // the time bar fills down
 			Assert.Contains("Progress fill 0.1", time[1]);
@@ -121,6 +121,8 @@ namespace Tests
 			Assert.Contains("TotalValue \"0\"", shown[0]); // still counting up
 			// The tap skips the count-up to the values.
 			Assert.Matches("SuccessValue \"180\"\n +TipsValue \"22\"\n.*\n +FailedValue \"-30\"\n +TotalValue \"172\"", shown[1]);
+			// Once the time is out a tap walks the cook nowhere: it takes no onion.
+			Assert.DoesNotContain("Лук", Play.After(output, "show Player1"));
 			string map = Play.After(output, "show Map");
 			Assert.Matches("LevelButton1 .*\n.*\n.*\n +Star0 \\[UI/Sprites/StarFull\\]\n +Star1 \\[UI/Sprites/StarFull\\]\n +Star2 \\[UI/Sprites/StarEmpty\\]", map);
 			Assert.Contains("StarsTotal \"2\"", map);
@@ -143,8 +145,8 @@ namespace Tests
 		public void TheOtherCookIsTakenOverByATapOrTheSwitchButton()
 		{
 			string output = Play.Run(Open(1) + "tap Player2/Cook1(Clone); wait 1; tap LettucePlace; wait 3; click PlayerSwitcher; tap TomatoPlace; wait 3; show Player1; show Player2", Skipped(1));
-			Assert.Matches("Cook0\\(Clone\\)\n.*\n +ContainerPosition\n +EmptyContainer\n +Помидор\\(Clone\\)\n +SelectorCircle", Play.After(output, "show Player1"));
-			Assert.Matches("Cook1\\(Clone\\)\n.*\n +PlayerSelector .*\n +ContainerPosition\n +EmptyContainer\n +Салат\\(Clone\\)", Play.After(output, "show Player2"));
+			Assert.Matches("Cook0\\(Clone\\) \\{Hold\\}\n.*\n +ContainerPosition\n +EmptyContainer\n +Помидор\\(Clone\\)\n +SelectorCircle", Play.After(output, "show Player1"));
+			Assert.Matches("Cook1\\(Clone\\) \\{Hold\\}\n.*\n +PlayerSelector .*\n +ContainerPosition\n +EmptyContainer\n +Салат\\(Clone\\)", Play.After(output, "show Player2"));
 		}
 
 		[Fact]

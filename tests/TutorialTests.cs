@@ -17,17 +17,21 @@ namespace Tests
 		static int[] Clock(string output) =>
 			Regex.Matches(output, "Seconds \"(\\d+)\"").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
 
-		static string Play(string level, string script, string prefs) =>
-			Tests.Play.Run(("click MapButton; wait 1; click " + level + "; wait 3; say; " + script
+		/// <summary>The Hangar's mode toggle, from single to duo with the bot (the mode is not saved).</summary>
+		const string Duo = "click ModeButton; wait 1; click SingleButton; wait 1; ";
+
+		static string Play(string level, string script, string prefs, string mode = "") =>
+			Tests.Play.Run((mode + "click MapButton; wait 1; click " + level + "; wait 3; say; " + script
 				+ "; show TimeField(Clone); wait 2; show TimeField(Clone)").Replace("say", "show ChiefMessage"), prefs);
 
 		/// <summary>Once done, the level starts without the chef and with the clock running.</summary>
-		static void AssertRemembered(string level, string prefs)
+		static string AssertRemembered(string level, string prefs, string mode = "", string script = "")
 		{
-			string output = Play(level, "", prefs);
+			string output = Play(level, script, prefs, mode);
 			Assert.Equal(new[] { "" }, Said(output));
 			int[] clock = Clock(output);
 			Assert.Equal(clock[0] - 2, clock[1]);
+			return output;
 		}
 
 		[Fact]
@@ -62,7 +66,8 @@ namespace Tests
 
 		/// <summary>
 		/// Onion soup with two cooks, through the trash detour: both saucepans burn an onion to
-		/// coal, so with three onions cut the chef asks to empty a pan first.
+		/// coal, so with three onions cut the chef asks to empty a pan first. In duo mode too the
+		/// player has both cooks while the tutorial runs; the bot comes once it is done.
 		/// </summary>
 		[Fact]
 		public void Level1FromFirstStepToEndThroughTheTrash()
@@ -79,7 +84,7 @@ namespace Tests
 				"tap Cooker1; wait 2; tap Trash; wait 2; say; tap Cooker1; wait 2; " +
 				"tap Board2; wait 2; tap Cooker1; wait 2; tap Board1; wait 2; tap Cooker1; wait 2; " +
 				"click PlayerSwitcher; tap Cooker1; wait 2; say; wait 6; say; " +
-				"tap Cooker1; wait 2; tap Plates; wait 2; say; tap Cooker1; wait 2; tap Plates; wait 2; tap Tray; wait 1; say; wait 3; say", prefs);
+				"tap Cooker1; wait 2; tap Plates; wait 2; say; tap Cooker1; wait 2; tap Plates; wait 2; tap Tray; wait 1; say; wait 3; say", prefs, Duo);
 			Assert.Equal(new[]
 			{
 				"This kitchen has two cooks. Let me show you how to work with both.",
@@ -93,7 +98,10 @@ namespace Tests
 			}, Said(output));
 			int[] clock = Clock(output);
 			Assert.Equal(clock[0] - 2, clock[1]);
-			AssertRemembered("LevelButton1", prefs);
+			// Nobody taps: the bot cuts the first onion.
+			string bot = AssertRemembered("LevelButton1", prefs, Duo, "wait 1; show Player2; show SoundManager");
+			Assert.Matches("Player2 \\{Cook\\}\n +Cook1\\(Clone\\) \\{Cutting\\}", bot);
+			Assert.Contains("(plays Sounds/knifecutting)", bot);
 		}
 	}
 }

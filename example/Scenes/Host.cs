@@ -256,6 +256,12 @@ namespace Start
 			var meshRenderer = t.GetComponent<MeshRenderer>();
 			if (meshRenderer != null && meshRenderer.sharedMaterial != null && meshRenderer.sharedMaterial.mainTexture != null)
 				line.Append(" [").Append(meshRenderer.sharedMaterial.mainTexture.name).Append(']');
+			var animator = t.GetComponent<Animator>();
+			if (animator != null && animator.CurrentStateName != null)
+				line.Append(" {").Append(animator.CurrentStateName).Append('}');
+			foreach (AudioSource source in t.gameObject.GetComponents<AudioSource>())
+				if (source.isPlaying && source.clip != null)
+					line.Append(" (plays ").Append(source.clip.name).Append(')');
 			var selectable = t.GetComponent<Selectable>();
 			if (selectable != null && !selectable.interactable)
 				line.Append(" (not interactable)");

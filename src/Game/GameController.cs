@@ -112,12 +112,17 @@ namespace Game
             LevelInfo = LevelInfoList.GetLevel(LoadParams.LevelID);
             TimeLeft = LevelInfo.Time;
 
-            // The first cook is the player's; in duo mode every other cook is the bot.
+            // A tutorial saves its <class name>_State as 1 once done and is not shown again.
+            TutorialController tutorial = FindObjectOfType<TutorialController>();
+            bool tutorialRuns = tutorial && SavePrefs.GetInt(tutorial.GetType().Name + "_State", 0) != 1;
+
+            // The first cook is the player's; in duo mode every other cook is the bot, unless
+            // the tutorial runs: it has the player control every cook.
             PlayerObject[] players = FindObjectsOfType<PlayerObject>();
             ITargeting[] targetings = new ITargeting[players.Length];
             for (int i = 0; i < players.Length; i++)
             {
-                if (i > 0 && LoadParams.Mode == LoadParams.ControlMode.DuoWithBot)
+                if (i > 0 && LoadParams.Mode == LoadParams.ControlMode.DuoWithBot && !tutorialRuns)
                 {
                     PlayerTargetingAI bot = players[i].gameObject.AddComponent<PlayerTargetingAI>();
                     bot.GetComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("AI/BotController");
@@ -139,11 +144,9 @@ namespace Game
 
             FindObjectOfType<UIController>().Init(this);
 
-            // A tutorial saves its <class name>_State as 1 once done and is not shown again.
-            TutorialController tutorial = FindObjectOfType<TutorialController>();
             if (tutorial)
             {
-                if (SavePrefs.GetInt(tutorial.GetType().Name + "_State", 0) == 1)
+                if (!tutorialRuns)
                     tutorial.gameObject.SetActive(false);
                 else
                     tutorial.Init();

@@ -40,7 +40,8 @@ namespace Game.Player
         }
 
         /// <summary>
-        /// An inactive targeting ignores taps and keeps its last target.
+        /// An inactive targeting ignores taps and keeps its last target; so does every targeting
+        /// once the level's time is out, as the bot stops then.
         /// </summary>
         public void SetActive(bool active)
         {
@@ -49,7 +50,7 @@ namespace Game.Player
 
         void Update()
         {
-            if (!active || !Input.GetMouseButtonDown(0))
+            if (!active || !Input.GetMouseButtonDown(0) || FindObjectOfType<GameController>().TimeLeft <= 0f)
                 return;
 
             RaycastHit hit;

@@ -113,6 +113,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>
+		/// The current state's name (null before the first), for the host's show; not a Unity member.
+		/// </summary>
+		public string CurrentStateName
+		{
+			get { return currentName; }
+		}
+
+		/// <summary>
 		/// Called by FrameHooks once a frame: every live, active and enabled Animator, in creation order.
 		/// </summary>
 		internal static void UpdateAll()
