@@ -23,14 +23,16 @@ namespace Tests
 		/// is loaded at once because the Hangar's lock state is read once per process. In Level2
 		/// seed 1 makes a salad with tomato the first order; Level1 orders only onion soup.
 		/// </summary>
-		static GameController StartDuo(int level = 2)
+		static GameController StartDuo(int level = 2, System.Action built = null)
 		{
 			LoadParams.Mode = LoadParams.ControlMode.DuoWithBot;
 			LoadParams.LevelID = level;
 			UnityEngine.Random.InitState(1);
-			InProcess.Load("Level" + level, Prefs);
+			InProcess.Load("Level" + level, Prefs, built);
 			return Object.FindObjectOfType<GameController>();
 		}
+
+		static Module Station(string name) => Object.FindObjectsOfType<Module>().First(m => m.name == name);
 
 		static void Restore()
 		{
@@ -91,7 +93,7 @@ namespace Tests
 			try
 			{
 				StartDuo();
-				Container pan = Object.FindObjectsOfType<Module>().First(m => m.name == "Cooker1").Container;
+				Container pan = Station("Cooker1").Container;
 				pan.Foods.Add(Food.Create(Data.FoodList.Coal));
 
 				InProcess.Do("wait 30");
@@ -99,6 +101,51 @@ namespace Tests
 				Assert.Equal(0, pan.FoodCount);
 				Module cooker = Object.FindObjectsOfType<Module>().FirstOrDefault(m => m.Container == pan);
 				Assert.True(cooker != null && cooker.Type == Module.Types.Cooker, "the pan is not back on a cooker");
+			}
+			finally
+			{
+				Restore();
+			}
+		}
+
+		/// <summary>Both boards hold a patty, which no knife cuts: the bot clears one to cut its onions.</summary>
+		[Fact]
+		public void BotClearsABusyBoard()
+		{
+			try
+			{
+				GameController game = StartDuo(1);
+				Station("Board1").Interact(Container.CreateEmpty("Котлета"));
+				Station("Board2").Interact(Container.CreateEmpty("Котлета"));
+				int delivered = 0;
+				game.OnOrderSuccess.AddListener(order => delivered++);
+
+				InProcess.Do("wait 40");
+
+				Assert.True(delivered > 0, "the bot delivered nothing");
+			}
+			finally
+			{
+				Restore();
+			}
+		}
+
+		/// <summary>While no order is open the bot waits, then cooks the first one that comes.</summary>
+		[Fact]
+		public void BotWaitsForAnOrder()
+		{
+			try
+			{
+				GameController game = StartDuo(built: () => Object.FindObjectOfType<GameController>().LockByTutor(true));
+				InProcess.Do("wait 3");
+				Assert.Empty(game.Orders);
+				int delivered = 0;
+				game.OnOrderSuccess.AddListener(order => delivered++);
+				game.LockByTutor(false);
+
+				InProcess.Do("wait 40");
+
+				Assert.True(delivered > 0, "the bot delivered nothing");
 			}
 			finally
 			{

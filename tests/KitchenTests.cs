@@ -48,8 +48,15 @@ namespace Tests
 			Assert.Equal("Салат с помидором", Names(plate2));
 			Assert.Equal(0, lettuce.FoodCount);
 
-			// a finished no-action dish goes onto a plate too
+			// an empty plate takes no more foods than it holds
 			Container plate3 = TakePlate();
+			Container pair = Holder("Салат порезанный");
+			pair.Foods.Add(Food.Create("Помидор порезанный"));
+			plate3.Interact(pair);
+			Assert.Equal(0, plate3.FoodCount);
+			Assert.Equal(2, pair.FoodCount);
+
+			// a finished no-action dish goes onto a plate too
 			plate3.Interact(Holder("Салат с помидором"));
 			Assert.Equal("Салат с помидором", Names(plate3));
 		}

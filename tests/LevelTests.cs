@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -211,6 +212,15 @@ namespace Tests
 			Assert.Contains("Gain \"+61\"", paid);
 			Assert.Matches("Food/Icons/Салат с помидором\\]\n +Progress fill 0.44\n(.*\n)*.*Food/Icons/Салат порезанный\\]\n +Progress fill 0.75", paid);
 			Assert.Single(Regex.Matches(paid, "Food/Icons/Салат порезанный"));
+
+			// A new order takes the delivered one's card; when the salad fails the cards close up
+			// and stay in the orders' order.
+			InProcess.Do("wait 40");
+			var game = UnityEngine.Object.FindObjectOfType<Game.GameController>();
+			var cards = UnityEngine.Object.FindObjectsOfType<Game.UI.Orders.OrderField>();
+			float[] x = game.Orders.Select(o => cards.First(c => c.IsActive && c.OrderInfo == o).GetComponent<UnityEngine.RectTransform>().anchoredPosition.x).ToArray();
+			Assert.True(x.Length > 1);
+			Assert.Equal(x.OrderBy(p => p), x);
 		}
 	}
 }

@@ -69,13 +69,15 @@ namespace Tests
 	/// </summary>
 	public static class InProcess
 	{
-		public static void Load(string scene, string prefsJson = null)
+		/// <summary>built runs once the scene is built, before its first Start.</summary>
+		public static void Load(string scene, string prefsJson = null, Action built = null)
 		{
 			Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Play.Prefs(prefsJson));
 			Engine.Reset();
 			Start.Host.Register();
 			SceneManager.LoadScene(scene);
 			Engine.Step(Start.Host.Frame);
+			built?.Invoke();
 			Engine.Step(Start.Host.Frame);
 		}
 

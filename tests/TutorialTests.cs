@@ -104,4 +104,22 @@ namespace Tests
 			Assert.Contains("(plays Sounds/knifecutting)", bot);
 		}
 	}
+
+	[Collection("engine")]
+	public class TutorialEngineTests
+	{
+		/// <summary>Whichever cook the tutorial selects first, it starts at its first step.</summary>
+		[Fact]
+		public void Level1StartsAtTheFirstStepWithTheCooksSwapped()
+		{
+			InProcess.Load("Level1", built: () =>
+			{
+				var cooks = UnityEngine.Object.FindObjectsOfType<Game.Player.PlayerObject>();
+				UnityEngine.Vector3 first = cooks[0].transform.position;
+				cooks[0].transform.position = cooks[1].transform.position;
+				cooks[1].transform.position = first;
+			});
+			Assert.Contains("This kitchen has two cooks.", InProcess.Do("wait 1; show ChiefMessage"));
+		}
+	}
 }

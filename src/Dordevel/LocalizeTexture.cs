@@ -13,15 +13,12 @@ public class LocalizeTexture : MonoBehaviour
 	private void Awake()
 	{
 		// subscribe to localization event
-		Localizator.OnLanguageChanged += delegate()
-			{
-				// The handler is never removed, so it outlives the component; this skips destroyed
-				// instances.
-				if (this != null)
-				{
-					this.Refresh();
-				}
-			};
+		Localizator.OnLanguageChanged += Refresh;
+	}
+
+	private void OnDestroy()
+	{
+		Localizator.OnLanguageChanged -= Refresh;
 	}
 	
 	private void OnEnable() {

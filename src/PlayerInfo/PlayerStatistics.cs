@@ -59,6 +59,7 @@ public static class PlayerStatistics
 			values.Add((ParamType) keys[i], vals[i]);
 			usedKeys.Add((ParamType)keys[i]);
 		}
+		initialized = true;
 	}
 	public static string Name
 	{
@@ -128,7 +129,7 @@ public static class PlayerStatistics
 
 		var props = new Dictionary<string, object>();
 
-		props.Add("Session", values[ParamType.Session]);
+		props.Add("Session", Get(ParamType.Session));
         props.Add("GameStart", Get(ParamType.GameStart));
         props.Add("GameOver", Get(ParamType.GameOver));
         props.Add("StarsGainTotal", Get(ParamType.StarsGainTotal));

@@ -179,9 +179,10 @@ namespace Game.Objects {
 					}
 				}
 				else {
-					// A plate only accepts ingredients that already form a no-action recipe. Other
-					// containers accept any transfer that ExchangeFood allows.
-					if (type != Types.Plate || Data.FoodCombiner.CanCombine(container.foods, Data.FoodInfo.RecipeInfo.ActionType.None)) // Если это не тарелка или книда можно скомбинировать
+					// No more foods than this size are taken. A plate only accepts ingredients that
+					// already form a no-action recipe; other containers take any transfer that
+					// ExchangeFood allows.
+					if (container.foods.Count <= size && (type != Types.Plate || Data.FoodCombiner.CanCombine(container.foods, Data.FoodInfo.RecipeInfo.ActionType.None))) // Если это не тарелка или книда можно скомбинировать
 						ExchangeFood(container, this);
 				}
 				return;

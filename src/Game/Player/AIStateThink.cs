@@ -26,6 +26,7 @@ namespace Game.Player
 				return;
 			}
 
+			exitTrigger = ParamIdle;
 			int ordersCount = (Targeting.Game.Orders != null) ? Targeting.Game.Orders.Count : 0;
 			for (int order = 0; order < ordersCount; order++)
 			{
@@ -95,7 +96,7 @@ namespace Game.Player
 				{
 					FoodInfo find = FoodList.GetFood(completed[i]);
 					if (find == null) continue;
-					module = Targeting.GetModule(find.Recipe, out usePoint, sutable: true);
+					module = Targeting.GetModule(find.Recipe, out usePoint);
 					if (module == null) continue;
 					Targeting.TargetFood = find;
 					break;
@@ -113,6 +114,7 @@ namespace Game.Player
 						if (module == null) continue;
 						Log("Need cleanup {0}", module);
 						Targeting.Target = module;
+						Targeting.TargetPlace = usePoint;
 						exitTrigger = ParamFreeTarget;
 						return; // free target
 					}

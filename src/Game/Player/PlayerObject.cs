@@ -149,6 +149,16 @@ namespace Game.Player
             }
         }
 
+        void OnDisable()
+        {
+            // Update starts the looping sound again if the cook still cuts once enabled.
+            if (cuttingSound != null)
+            {
+                cuttingSound.Stop();
+                cuttingSound = null;
+            }
+        }
+
         void RefreshContainer()
         {
             // Snaps the held container to the hand anchor; with nothing held, nothing is moved.

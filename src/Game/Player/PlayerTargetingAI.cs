@@ -329,7 +329,7 @@ namespace Game.Player
                 if (afterCombine && module.Container)
                 {
                     FoodInfo recipeFood = FoodList.GetFood(foodName);
-                    if (recipeFood != null)
+                    if (recipeFood != null && recipeFood.Recipe != null)
                     {
                         FoodInfo food = module.Container.Progress >= 1f ? FoodCombiner.Combine(module.Container.Foods, recipeFood.Recipe.Action) : null;
                         if (food != null && food.Name.Equals(foodName))
@@ -543,6 +543,11 @@ namespace Game.Player
             Animator anim = GetComponent<Animator>();
             // The animator is stepped in the physics update; Start disables it once time is up.
             anim.updateMode = AnimatorUpdateMode.AnimatePhysics;
+        }
+
+        void OnDestroy()
+        {
+            Container.OnInstanced.RemoveListener(OnContainerInstanced);
         }
     }
 }

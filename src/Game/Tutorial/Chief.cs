@@ -127,10 +127,12 @@ namespace Game.Tutorial
         {
             messageField.SetActive(false);
 
-            // onHide is not cleared, so a later Hide or Skip calls it again.
+            // onHide is cleared before it runs, so a later Hide or Skip does not call it again.
             if (onHide != null)
             {
-                onHide.Invoke();
+                System.Action hidden = onHide;
+                onHide = null;
+                hidden.Invoke();
             }
         }
 

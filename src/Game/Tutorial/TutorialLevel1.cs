@@ -70,6 +70,7 @@ namespace Game.Tutorial
 			// Selects the character with the lower z, so the player begins with that one and step
 			// 2 asks them to switch to the other.
 			playerSwitcher.Select(players[0].Character.position.z < players[1].Character.position.z ? players[1] : players[0]);
+			this.playerObject = playerSwitcher.CurrentPlayer;
 
 			Container[] containers = FindObjectsOfType<Container>();
 			saucepans = new List<Container>();
@@ -229,8 +230,8 @@ namespace Game.Tutorial
 				case 0:
 				case 1:
 				case 2:
-					// playerObject was set to the switcher's player at step 2; a different current
-					// player means the switch was made.
+					// playerObject is the switcher's player, set at Init and again at step 2; a
+					// different current player means the switch was made.
 					if (playerSwitcher.CurrentPlayer != playerObject)
 					{
 						Step = 3;
@@ -385,8 +386,12 @@ namespace Game.Tutorial
 						{
 							for (int i = 0; i < plates.Count; i++)
 							{
-								if (plates[i] != null && arrow.parent != plates[i].transform)
-									PlaceArrow(arrow, plates[i].transform);
+								if (plates[i] != null)
+								{
+									if (arrow.parent != plates[i].transform)
+										PlaceArrow(arrow, plates[i].transform);
+									break;
+								}
 							}
 						}
 						break;

@@ -60,6 +60,9 @@ namespace Game.UI.Orders
             }
 
             OrderField field = GetField();
+            // A reused card moves to the end of the list, so the list keeps creation order.
+            orderFields.Remove(field);
+            orderFields.Add(field);
             field.Show(orderInfo, position);
         }
 
