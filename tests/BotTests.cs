@@ -34,6 +34,15 @@ namespace Tests
 
 		static Module Station(string name) => Object.FindObjectsOfType<Module>().First(m => m.name == name);
 
+		/// <summary>Runs the level for that long and counts the orders delivered meanwhile.</summary>
+		static int Deliveries(GameController game, int seconds)
+		{
+			int delivered = 0;
+			game.OnOrderSuccess.AddListener(order => delivered++);
+			InProcess.Do("wait " + seconds);
+			return delivered;
+		}
+
 		static void Restore()
 		{
 			LoadParams.Mode = LoadParams.ControlMode.Single;
@@ -51,12 +60,7 @@ namespace Tests
 				Assert.Null(cooks[0].GetComponent<PlayerTargetingAI>());
 				Assert.NotNull(cooks[1].GetComponent<PlayerTargetingAI>());
 				Vector3 player = cooks[0].Character.position;
-				int delivered = 0;
-				game.OnOrderSuccess.AddListener(order => delivered++);
-
-				InProcess.Do("wait 40");
-
-				Assert.True(delivered > 0, "the bot delivered nothing");
+				Assert.True(Deliveries(game, 40) > 0, "the bot delivered nothing");
 				Assert.True(game.Score > 0);
 				// the player's own cook never moved nor held anything: the bot did it all
 				Assert.Equal(player, cooks[0].Character.position);
@@ -74,12 +78,7 @@ namespace Tests
 			try
 			{
 				GameController game = StartDuo(1);
-				int delivered = 0;
-				game.OnOrderSuccess.AddListener(order => delivered++);
-
-				InProcess.Do("wait 60");
-
-				Assert.True(delivered > 0, "the bot delivered no soup");
+				Assert.True(Deliveries(game, 60) > 0, "the bot delivered no soup");
 			}
 			finally
 			{
@@ -117,12 +116,7 @@ namespace Tests
 				GameController game = StartDuo(1);
 				Station("Board1").Interact(Container.CreateEmpty("Котлета"));
 				Station("Board2").Interact(Container.CreateEmpty("Котлета"));
-				int delivered = 0;
-				game.OnOrderSuccess.AddListener(order => delivered++);
-
-				InProcess.Do("wait 40");
-
-				Assert.True(delivered > 0, "the bot delivered nothing");
+				Assert.True(Deliveries(game, 40) > 0, "the bot delivered nothing");
 			}
 			finally
 			{
@@ -139,13 +133,8 @@ namespace Tests
 				GameController game = StartDuo(built: () => Object.FindObjectOfType<GameController>().LockByTutor(true));
 				InProcess.Do("wait 3");
 				Assert.Empty(game.Orders);
-				int delivered = 0;
-				game.OnOrderSuccess.AddListener(order => delivered++);
 				game.LockByTutor(false);
-
-				InProcess.Do("wait 40");
-
-				Assert.True(delivered > 0, "the bot delivered nothing");
+				Assert.True(Deliveries(game, 40) > 0, "the bot delivered nothing");
 			}
 			finally
 			{

@@ -58,15 +58,14 @@ namespace Game.Tutorial
 			arrowUI.gameObject.SetActive(false);
 
 			players = FindObjectsOfType<Player.PlayerObject>();
-			// Assumes the scene holds at least two PlayerObject instances; players[1] is read
-			// without a length check.
-			this.playerObject = players[0];
 			modules = FindObjectsOfType<Module>();
 
 			timeField = FindObjectOfType<UI.TimeField>();
 			timeField.gameObject.SetActive(false);
 
 			playerSwitcher = FindObjectOfType<UI.PlayerSwitcher>();
+			// Assumes the scene holds at least two PlayerObject instances; players[1] is read
+			// without a length check.
 			// Selects the character with the lower z, so the player begins with that one and step
 			// 2 asks them to switch to the other.
 			playerSwitcher.Select(players[0].Character.position.z < players[1].Character.position.z ? players[1] : players[0]);
