@@ -282,7 +282,7 @@ namespace Game.Objects {
 
 						// A bare holder (Types.None) only takes the cooked result when it holds
 						// the burger bun.
-						if (container.type != Types.None || container.Contain((Data.FoodName)"Булка для бургера")) { // если это не раздатчик или на тарелочке булка для котлеты
+						if (container.type != Types.None || container.Contain("Булка для бургера")) { // если это не раздатчик или на тарелочке булка для котлеты
 							Data.FoodInfo combine = Data.FoodCombiner.Combine(foods, targetAction);	// Пытаемся получить целевой ингредиент в первой таре
 							if (combine != null) {
 								if (Data.FoodCombiner.CanCombine(container.foods, combine, container.targetAction)) {
@@ -318,7 +318,7 @@ namespace Game.Objects {
 				// that block did not return.
 				if (container.targetAction != Data.FoodInfo.RecipeInfo.ActionType.None) { // То же, только туда-сюда
 					if (container.Progress >= 1) {
-						if (type != Types.None || Contain((Data.FoodName)"Булка для бургера")) {
+						if (type != Types.None || Contain("Булка для бургера")) {
 							Data.FoodInfo combine = Data.FoodCombiner.Combine(container.foods, container.targetAction);
 							if (combine != null) {
 								if (Data.FoodCombiner.CanCombine(foods, combine, targetAction)) {

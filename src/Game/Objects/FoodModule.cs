@@ -69,7 +69,7 @@ namespace Game.Objects {
 		protected override void Start() {
 			base.Start();
 			SpriteRenderer[] renderers = GetComponentsInChildren<SpriteRenderer>();
-			Data.FoodInfo currentFood = Data.FoodList.GetFood((string)foodName);
+			Data.FoodInfo currentFood = Data.FoodList.GetFood(foodName);
 			for (int i = 0; i < renderers.Length; i++) {
 				renderers[i].sprite = currentFood.SmallIcon;
 			}

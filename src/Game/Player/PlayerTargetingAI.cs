@@ -456,7 +456,7 @@ namespace Game.Player
         {
             // Needs OtherPlayer from Start; Unity's bool conversion turns a missing use point into
             // false.
-            return (bool)GetReachableUsePoint(module, OtherPlayer.Character);
+            return GetReachableUsePoint(module, OtherPlayer.Character);
         }
 
         /// <summary>
@@ -499,7 +499,7 @@ namespace Game.Player
                 case FoodInfo.RecipeInfo.ActionType.Boil:
                 case FoodInfo.RecipeInfo.ActionType.Fry:
                     {
-                        Container.Types containerType = (Container.Types)(recipe.Action == FoodInfo.RecipeInfo.ActionType.Boil ? Container.Types.Saucepan : Container.Types.Fryingpan);
+                        Container.Types containerType = recipe.Action == FoodInfo.RecipeInfo.ActionType.Boil ? Container.Types.Saucepan : Container.Types.Fryingpan;
                         // Among tracked pans of the action's type whose contents pass IsSubsetOf
                         // for the recipe, keeps the one holding most food. Ties keep whichever the
                         // HashSet yields first, which has no defined order.

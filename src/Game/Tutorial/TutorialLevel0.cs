@@ -135,7 +135,7 @@ namespace Game.Tutorial
                     {
                         // The first module already holding raw lettuce is preferred over the
                         // nearest lettuce source.
-                        if (modules[i].Container != null && modules[i].Container.Contain((Data.FoodName)"Салат"))
+                        if (modules[i].Container != null && modules[i].Container.Contain("Салат"))
                         {
                             foodModule = modules[i];
                             break;
@@ -171,7 +171,7 @@ namespace Game.Tutorial
                     var found = false;
                     for (int i = 0; i < modules.Length; i++)
                     {
-                        if (modules[i].Container != null && modules[i].Container.Contain((Data.FoodName)"Салат порезанный"))
+                        if (modules[i].Container != null && modules[i].Container.Contain("Салат порезанный"))
                         {
                             PlaceArrow(arrow, modules[i].ContainerPosition);
                             found = true;
@@ -210,7 +210,7 @@ namespace Game.Tutorial
                         {
                             // Either an empty plate or one that already holds the chopped lettuce
                             // is a valid target.
-                            if (plates[i].FoodCount == 0 || plates[i].Contain((Data.FoodName)"Салат порезанный"))
+                            if (plates[i].FoodCount == 0 || plates[i].Contain("Салат порезанный"))
                             {
                                 PlaceArrow(arrow, plates[i].transform);
                                 found = true;
@@ -237,7 +237,7 @@ namespace Game.Tutorial
                             i--;
                             continue;
                         }
-                        if (plates[i].gameObject.activeSelf && plates[i].Contain((Data.FoodName)"Салат порезанный"))
+                        if (plates[i].gameObject.activeSelf && plates[i].Contain("Салат порезанный"))
                         {
                             PlaceArrow(arrow, plates[i].transform);
                             break;
@@ -270,7 +270,7 @@ namespace Game.Tutorial
                     Chief.Show(Localizator.s("tutorial_take_lettuce"), -1f, Chief.Mood.Normal, false);
                     // If the player already holds chopped lettuce, this skips ahead to the tomato
                     // steps.
-                    if (playerObject.Container != null && playerObject.Container.Contain((Data.FoodName)"Салат порезанный"))
+                    if (playerObject.Container != null && playerObject.Container.Contain("Салат порезанный"))
                     {
                         Step = 13;
                         break;
@@ -281,11 +281,11 @@ namespace Game.Tutorial
                     // return, because Step = 13 has already run Action for that step.
                     for (int i = 0; i < modules.Length; i++)
                     {
-                        if (modules[i].Container != null && modules[i].Container.Contain((Data.FoodName)"Салат"))
+                        if (modules[i].Container != null && modules[i].Container.Contain("Салат"))
                         {
                             foodModule = modules[i];
                         }
-                        else if (modules[i].Container != null && modules[i].Container.Contain((Data.FoodName)"Салат порезанный"))
+                        else if (modules[i].Container != null && modules[i].Container.Contain("Салат порезанный"))
                         {
                             Step = 13;
                             return;
@@ -316,7 +316,7 @@ namespace Game.Tutorial
                     Chief.Show(Localizator.s("tutorial_take_tomato"), -1f, Chief.Mood.Normal, false);
                     // If the player already holds a chopped tomato, this skips straight to
                     // combining.
-                    if (playerObject.Container != null && playerObject.Container.Contain((Data.FoodName)"Помидор порезанный"))
+                    if (playerObject.Container != null && playerObject.Container.Contain("Помидор порезанный"))
                     {
                         Step = 15;
                         break;
@@ -326,11 +326,11 @@ namespace Game.Tutorial
                     {
                         // Mirrors the lettuce search in step 11: the last module with a raw tomato
                         // wins, and finding a chopped tomato jumps to step 15.
-                        if (modules[i].Container != null && modules[i].Container.Contain((Data.FoodName)"Помидор"))
+                        if (modules[i].Container != null && modules[i].Container.Contain("Помидор"))
                         {
                             foodModule = modules[i];
                         }
-                        else if (modules[i].Container != null && modules[i].Container.Contain((Data.FoodName)"Помидор порезанный"))
+                        else if (modules[i].Container != null && modules[i].Container.Contain("Помидор порезанный"))
                         {
                             Step = 15;
                             return;
@@ -361,13 +361,13 @@ namespace Game.Tutorial
                     // Before the combine hint is shown, checks that both chopped ingredients still
                     // exist, either in hand or on some module. If one is missing, the sequence
                     // goes back to the matching prepare step.
-                    var lettuceIsChoped = playerObject.Container != null && playerObject.Container.Contain((Data.FoodName)"Салат порезанный");
+                    var lettuceIsChoped = playerObject.Container != null && playerObject.Container.Contain("Салат порезанный");
                     if (!lettuceIsChoped && GetModuleContains("Салат порезанный") == null)
                     {
                         Step = 11;
                         break;
                     }
-                    var tomIsChoped = playerObject.Container != null && playerObject.Container.Contain((Data.FoodName)"Помидор порезанный");
+                    var tomIsChoped = playerObject.Container != null && playerObject.Container.Contain("Помидор порезанный");
                     if (!tomIsChoped && GetModuleContains("Помидор порезанный") == null)
                     {
                         Step = 13;
@@ -393,7 +393,7 @@ namespace Game.Tutorial
                         }
                         if (plates[i].gameObject.activeSelf)
                         {
-                            if (plates[i].FoodCount == 0 || plates[i].Contain((Data.FoodName)"Салат с помидором"))
+                            if (plates[i].FoodCount == 0 || plates[i].Contain("Салат с помидором"))
                             {
                                 PlaceArrow(arrow, plates[i].transform);
                                 found = true;
@@ -418,7 +418,7 @@ namespace Game.Tutorial
                             i--;
                             continue;
                         }
-                        if (plates[i].gameObject.activeSelf && plates[i].Contain((Data.FoodName)"Салат с помидором"))
+                        if (plates[i].gameObject.activeSelf && plates[i].Contain("Салат с помидором"))
                         {
                             PlaceArrow(arrow, plates[i].transform);
                             break;
@@ -487,7 +487,7 @@ namespace Game.Tutorial
                 case 1:
                 case 2:
                 case 3:
-                    if (playerObject.Container != null && playerObject.Container.Contain((Data.FoodName)"Салат"))
+                    if (playerObject.Container != null && playerObject.Container.Contain("Салат"))
                     {
                         Step = 4;
                     }
@@ -499,12 +499,12 @@ namespace Game.Tutorial
                     {
                         // Lettuce is already chopped and in hand, so this goes straight to the
                         // plate-pickup step 7, past steps 5 and 6.
-                        if (playerObject.Container.Contain((Data.FoodName)"Салат порезанный"))
+                        if (playerObject.Container.Contain("Салат порезанный"))
                         {
                             Step = 7;
                             break;
                         }
-                        else if (playerObject.Container.Contain((Data.FoodName)"Салат"))
+                        else if (playerObject.Container.Contain("Салат"))
                         {
                             // While the player still carries raw lettuce, the arrow set by Action
                             // stays on the board.
@@ -520,12 +520,12 @@ namespace Game.Tutorial
                                 // Chopped lettuce on a board moves the sequence to step 5. The
                                 // loop returns instead of breaking, because Step = 5 has already
                                 // run Action for that step.
-                                if (modules[i].Container.Contain((Data.FoodName)"Салат порезанный"))
+                                if (modules[i].Container.Contain("Салат порезанный"))
                                 {
                                     Step = 5;
                                     return;
                                 }
-                                else if (modules[i].Container.Contain((Data.FoodName)"Салат"))
+                                else if (modules[i].Container.Contain("Салат"))
                                 {
                                     found = true;
                                     moduleIndex = i;
@@ -548,7 +548,7 @@ namespace Game.Tutorial
                     }
                     break;
                 case 5:
-                    if (playerObject.Container != null && playerObject.Container.Contain((Data.FoodName)"Салат порезанный"))
+                    if (playerObject.Container != null && playerObject.Container.Contain("Салат порезанный"))
                     {
                         Step = 6;
                         break;
@@ -571,7 +571,7 @@ namespace Game.Tutorial
 
                         // Chopped lettuce on any plate in the list moves the sequence on to
                         // carrying the plate.
-                        if (plates[i].Contain((Data.FoodName)"Салат порезанный"))
+                        if (plates[i].Contain("Салат порезанный"))
                         {
                             Step = 7;
                             return;
@@ -580,7 +580,7 @@ namespace Game.Tutorial
 
                     // The player no longer holds the chopped lettuce and no plate has it, so the
                     // sequence goes back to finding it on a station.
-                    if (playerObject.Container == null || !playerObject.Container.Contain((Data.FoodName)"Салат порезанный"))
+                    if (playerObject.Container == null || !playerObject.Container.Contain("Салат порезанный"))
                     {
                         Step = 5;
                         break;
@@ -589,7 +589,7 @@ namespace Game.Tutorial
                 case 7:
                     // Holding a plate with the lettuce on it moves the sequence to serving at the
                     // tray.
-                    if (playerObject.Container != null && playerObject.Container.Type == Game.Objects.Container.Types.Plate && playerObject.Container.Contain((Data.FoodName)"Салат порезанный"))
+                    if (playerObject.Container != null && playerObject.Container.Type == Game.Objects.Container.Types.Plate && playerObject.Container.Contain("Салат порезанный"))
                     {
                         Step = 8;
                         break;
@@ -608,7 +608,7 @@ namespace Game.Tutorial
                             continue;
                         }
 
-                        if (plates[i].Contain((Data.FoodName)"Салат порезанный"))
+                        if (plates[i].Contain("Салат порезанный"))
                         {
                             found = true;
                             break;
@@ -623,14 +623,14 @@ namespace Game.Tutorial
                 case 8:
                     // If the plate is put down or emptied, the sequence goes back to step 7 so the
                     // arrow finds the plate again.
-                    if (playerObject.Container == null || playerObject.Container.Type != Game.Objects.Container.Types.Plate || !playerObject.Container.Contain((Data.FoodName)"Салат порезанный"))
+                    if (playerObject.Container == null || playerObject.Container.Type != Game.Objects.Container.Types.Plate || !playerObject.Container.Contain("Салат порезанный"))
                     {
                         Step = 7;
                         break;
                     }
                     break;
                 case 11:
-                    if (playerObject.Container != null && playerObject.Container.Contain((Data.FoodName)"Салат"))
+                    if (playerObject.Container != null && playerObject.Container.Contain("Салат"))
                     {
                         Step = 12;
                         break;
@@ -641,7 +641,7 @@ namespace Game.Tutorial
                     moduleIndex = 0;
                     // Mirrors step 4 for the salad order, except that chopped lettuce in hand is
                     // not checked here; step 11 takes care of that case.
-                    if (playerObject.Container != null && playerObject.Container.Contain((Data.FoodName)"Салат"))
+                    if (playerObject.Container != null && playerObject.Container.Contain("Салат"))
                     {
                         break;
                     }
@@ -651,12 +651,12 @@ namespace Game.Tutorial
                         {
                             if (modules[i].Container != null)
                             {
-                                if (modules[i].Container.Contain((Data.FoodName)"Салат порезанный"))
+                                if (modules[i].Container.Contain("Салат порезанный"))
                                 {
                                     Step = 13;
                                     return;
                                 }
-                                else if (modules[i].Container.Contain((Data.FoodName)"Салат"))
+                                else if (modules[i].Container.Contain("Салат"))
                                 {
                                     found = true;
                                     moduleIndex = i;
@@ -675,7 +675,7 @@ namespace Game.Tutorial
                     }
                     break;
                 case 13:
-                    if (playerObject.Container != null && playerObject.Container.Contain((Data.FoodName)"Помидор"))
+                    if (playerObject.Container != null && playerObject.Container.Contain("Помидор"))
                     {
                         Step = 14;
                         break;
@@ -684,7 +684,7 @@ namespace Game.Tutorial
                 case 14:
                     found = false;
                     moduleIndex = 0;
-                    if (playerObject.Container != null && playerObject.Container.Contain((Data.FoodName)"Помидор"))
+                    if (playerObject.Container != null && playerObject.Container.Contain("Помидор"))
                     {
                         break;
                     }
@@ -697,12 +697,12 @@ namespace Game.Tutorial
                                 // Chopping is done and the sequence returns to step 13, which then
                                 // sees the chopped tomato and moves on to step 15. This loop rules
                                 // out only a chopped tomato on a board.
-                                if (modules[i].Container.Contain((Data.FoodName)"Помидор порезанный"))
+                                if (modules[i].Container.Contain("Помидор порезанный"))
                                 {
                                     Step = 13;
                                     return;
                                 }
-                                else if (modules[i].Container.Contain((Data.FoodName)"Помидор"))
+                                else if (modules[i].Container.Contain("Помидор"))
                                 {
                                     found = true;
                                     moduleIndex = i;
@@ -735,16 +735,16 @@ namespace Game.Tutorial
 
                     if (playerObject.Container != null)
                     {
-                        if (playerObject.Container.Contain((Data.FoodName)"Салат с помидором"))
+                        if (playerObject.Container.Contain("Салат с помидором"))
                         {
                             Step = 16;
                             break;
                         }
-                        else if (playerObject.Container.Contain((Data.FoodName)"Салат порезанный"))
+                        else if (playerObject.Container.Contain("Салат порезанный"))
                         {
                             lettuceIsChoped = true;
                         }
-                        else if (playerObject.Container.Contain((Data.FoodName)"Помидор порезанный"))
+                        else if (playerObject.Container.Contain("Помидор порезанный"))
                         {
                             tomIsChoped = true;
                         }
@@ -794,7 +794,7 @@ namespace Game.Tutorial
                 case 16:
                     // The salad is not in hand and not on any station, so the sequence goes back
                     // to combining.
-                    if (playerObject.Container == null || !playerObject.Container.Contain((Data.FoodName)"Салат с помидором"))
+                    if (playerObject.Container == null || !playerObject.Container.Contain("Салат с помидором"))
                     {
                         if (GetModuleContains("Салат с помидором") == null)
                         {
@@ -818,7 +818,7 @@ namespace Game.Tutorial
 
                         // Only breaks the loop: Step = 17 has already run Action, and Update
                         // simply ends this frame.
-                        if (plates[i].Contain((Data.FoodName)"Салат с помидором"))
+                        if (plates[i].Contain("Салат с помидором"))
                         {
                             Step = 17;
                             break;
@@ -826,7 +826,7 @@ namespace Game.Tutorial
                     }
                     break;
                 case 17:
-                    if (playerObject.Container != null && playerObject.Container.Type == Game.Objects.Container.Types.Plate && playerObject.Container.Contain((Data.FoodName)"Салат с помидором"))
+                    if (playerObject.Container != null && playerObject.Container.Type == Game.Objects.Container.Types.Plate && playerObject.Container.Contain("Салат с помидором"))
                     {
                         Step = 18;
                         break;
@@ -846,7 +846,7 @@ namespace Game.Tutorial
                             continue;
                         }
 
-                        if (plates[i].Contain((Data.FoodName)"Салат с помидором"))
+                        if (plates[i].Contain("Салат с помидором"))
                         {
                             found = true;
                             break;
@@ -859,7 +859,7 @@ namespace Game.Tutorial
                     }
                     break;
                 case 18:
-                    if (playerObject.Container == null || playerObject.Container.Type != Game.Objects.Container.Types.Plate || !playerObject.Container.Contain((Data.FoodName)"Салат с помидором"))
+                    if (playerObject.Container == null || playerObject.Container.Type != Game.Objects.Container.Types.Plate || !playerObject.Container.Contain("Салат с помидором"))
                     {
                         Step = 17;
                         break;
@@ -903,7 +903,7 @@ namespace Game.Tutorial
         {
             for (int i = 0; i < modules.Length; i++)
             {
-                if (modules[i].Container != null && modules[i].Container.Contain((Data.FoodName)foodName))
+                if (modules[i].Container != null && modules[i].Container.Contain(foodName))
                 {
                     return modules[i];
                 }
