@@ -35,16 +35,16 @@ namespace Game.Objects {
 					Destroy(this.container.gameObject);
 					if (container != null) {
 						this.container = container;
-						(this.container.transform).SetParent(containerPosition);
-						(this.container.transform).localPosition = Vector3.zero;
-						(this.container.transform).localEulerAngles = Vector3.zero;
+						this.container.transform.SetParent(containerPosition);
+						this.container.transform.localPosition = Vector3.zero;
+						this.container.transform.localEulerAngles = Vector3.zero;
 						return null;
 					}
 				}
 				else {
-					(this.container.transform).SetParent(containerPosition);
-					(this.container.transform).localPosition = Vector3.zero;
-					(this.container.transform).localEulerAngles = Vector3.zero;
+					this.container.transform.SetParent(containerPosition);
+					this.container.transform.localPosition = Vector3.zero;
+					this.container.transform.localEulerAngles = Vector3.zero;
 					// If the returned object is real, the spawned food is merged into it.
 					// Otherwise the spawned holder is handed to the caller and this slot is
 					// cleared.

@@ -60,9 +60,9 @@ namespace Game.Objects {
 			if (this.container == null) {
 				this.container = container;
 				if (container != null) {
-					(container.transform).SetParent(containerPosition);
-					(container.transform).localPosition = Vector3.zero;
-					(container.transform).localEulerAngles = Vector3.zero;
+					container.transform.SetParent(containerPosition);
+					container.transform.localPosition = Vector3.zero;
+					container.transform.localEulerAngles = Vector3.zero;
 				}
 				return null;
 			}

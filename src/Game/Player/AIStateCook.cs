@@ -21,7 +21,7 @@ namespace Game.Player
 			if (Targeting.Target)
 			{
 				// Interaction was lost, so re-assign the same target to re-approach it.
-				if ((WasPlayerCanInteract && !Targeting.Player.CanInteract))
+				if (WasPlayerCanInteract && !Targeting.Player.CanInteract)
 				{
 					Log("Target is lost");
 					Targeting.Target = Targeting.Target;
@@ -33,7 +33,7 @@ namespace Game.Player
 					FoodInfo compare = FoodCombiner.Combine(container.Foods, Targeting.TargetFood.Recipe.Action);
 					// Progress of 1 or more means fully cooked.
 					bool isCooked = (container.Progress >= 1);
-					bool haveSameResult = ((compare != null) && (compare.Name.Equals(Targeting.TargetFood.Name)));
+					bool haveSameResult = (compare != null) && (compare.Name.Equals(Targeting.TargetFood.Name));
 
 					bool isCookerContainer = (container.Type == Container.Types.Fryingpan || container.Type == Container.Types.Saucepan);
 					if (haveSameResult)

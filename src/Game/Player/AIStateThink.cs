@@ -125,7 +125,7 @@ namespace Game.Player
 				else
 				{
 					// The order food itself needs no action, so it is already prepared.
-					if ((ReferenceEquals(Targeting.TargetFood, food) && (Targeting.TargetFood.Recipe.Action == FoodInfo.RecipeInfo.ActionType.None)))
+					if (ReferenceEquals(Targeting.TargetFood, food) && (Targeting.TargetFood.Recipe.Action == FoodInfo.RecipeInfo.ActionType.None))
 					{
 						exitTrigger = ParamDeliver;
 						return; // prepared food; go deliver it

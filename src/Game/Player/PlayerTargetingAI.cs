@@ -525,7 +525,7 @@ namespace Game.Player
                 case FoodInfo.RecipeInfo.ActionType.None:
                     // A recipe with no ingredients works on what the player holds; one with
                     // ingredients gets no container here.
-                    return recipe.Ingredients == null || recipe.Ingredients.Length == 0 ? (Player.Container) : null;
+                    return recipe.Ingredients == null || recipe.Ingredients.Length == 0 ? Player.Container : null;
                 default:
                     return null;
             }

@@ -126,7 +126,7 @@ namespace Game.UI.Objects
             // Points behind the camera are moved off-screen to (-100, -100) rather than mirrored
             // onto the view.
             if (screenResult.z < 0)
-                return (-100) * Vector2.one;
+                return -100 * Vector2.one;
 
             // Screen pixels divided by canvas scale give canvas units, e.g. x 800 at scale 2 gives
             // 400; assumes a bottom-left anchor.

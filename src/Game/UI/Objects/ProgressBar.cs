@@ -84,7 +84,7 @@ namespace Game.UI.Objects
             Vector3 screenResult = Camera.main.WorldToScreenPoint(position);
             // Behind the camera, the bar is moved off-screen to (-100, -100).
             if (screenResult.z < 0)
-                return (-100) * Vector2.one;
+                return -100 * Vector2.one;
 
 
             float width = screenResult.x / canvasTransform.localScale.x;
