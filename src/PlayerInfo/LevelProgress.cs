@@ -60,11 +60,11 @@ namespace PlayerInfo
             /// </summary>
             void RefreshStars()
             {
-                var attachment = Data.LevelInfoList.GetLevel(this.LevelID);
+                var levelInfo = Data.LevelInfoList.GetLevel(this.LevelID);
 
-                for(int i = attachment.Scores.Length - 1; i >= 0; --i)
+                for(int i = levelInfo.Scores.Length - 1; i >= 0; --i)
                 {
-                    if(attachment.Scores[i] <= Score)
+                    if(levelInfo.Scores[i] <= Score)
                     {
                         Stars = i + 1;
                         return;

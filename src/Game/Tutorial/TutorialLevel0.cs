@@ -779,11 +779,11 @@ namespace Game.Tutorial
                         // The player holds neither, so the arrow points at whichever station is
                         // closer. Squared distances avoid a square root and give the same order.
                         var vec = tomatoModule.transform.position - playerObject.Character.position;
-                        var fromContainerSquareMagnitude = vec.sqrMagnitude;
+                        var fromTomatoSquareMagnitude = vec.sqrMagnitude;
                         vec = lettuceModule.transform.position - playerObject.Character.position;
-                        var fromPlateSquareMagnitude = vec.sqrMagnitude;
+                        var fromLettuceSquareMagnitude = vec.sqrMagnitude;
 
-                        place = (fromContainerSquareMagnitude > fromPlateSquareMagnitude) ? lettuceModule.ContainerPosition : tomatoModule.ContainerPosition;
+                        place = (fromTomatoSquareMagnitude > fromLettuceSquareMagnitude) ? lettuceModule.ContainerPosition : tomatoModule.ContainerPosition;
                     }
 
                     if (arrow.parent != place)

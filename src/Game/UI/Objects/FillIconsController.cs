@@ -36,11 +36,11 @@ namespace Game.UI.Objects
 		{
 			// Always takes index 1, cloning when needed, so element 0 stays in the pool as the
 			// template for clones.
-			FillIcons orderElement = fields.GetElementOrClone(1);
-			orderElement.Init();
+			FillIcons item = fields.GetElementOrClone(1);
+			item.Init();
 			fields.RemoveAt(1);
-			activeFields.Add(orderElement);
-			return orderElement;
+			activeFields.Add(item);
+			return item;
 		}
 
 		public void ReturnField(FillIcons field)
