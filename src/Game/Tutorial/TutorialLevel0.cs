@@ -155,8 +155,7 @@ namespace Game.Tutorial
 
                 case 4:
                     Chief.Show(Localizator.s("tutorial_chop"), -1f, Chief.Mood.Normal, false);
-                    // The true argument differs from the other lookups in this method; its meaning
-                    // is not shown here. If no board qualifies, the arrow falls back to the
+                    // Only an empty board qualifies. If there is none, the arrow falls back to the
                     // nearest food place.
                     foodModule = FindNearestModule(Game.Objects.Module.Types.Board, string.Empty, true);
                     if (foodModule == null)

@@ -66,7 +66,7 @@ namespace Game.Tutorial
 			playerSwitcher = FindObjectOfType<UI.PlayerSwitcher>();
 			// Assumes the scene holds at least two PlayerObject instances; players[1] is read
 			// without a length check.
-			// Selects the character with the lower z, so the player begins with that one and step
+			// Selects the character with the higher z, so the player begins with that one and step
 			// 2 asks them to switch to the other.
 			playerSwitcher.Select(players[0].Character.position.z < players[1].Character.position.z ? players[1] : players[0]);
 			this.playerObject = playerSwitcher.CurrentPlayer;
@@ -333,9 +333,8 @@ namespace Game.Tutorial
 								if (modules[i].Type == Module.Types.Cooker && modules[i].Container == pan)
 									return;
 							}
-							// Prefers a cooker matching the extra flag and falls back to any
-							// cooker; both lookups returning null would throw at
-							// module.ContainerPosition.
+							// Prefers an empty cooker and falls back to any cooker; both lookups
+							// returning null would throw at module.ContainerPosition.
 							Module module = FindNearestModule(Module.Types.Cooker, string.Empty, true);
 							if (module == null)
 								module = FindNearestModule(Module.Types.Cooker);
